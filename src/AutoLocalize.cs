@@ -1,0 +1,93 @@
+using UnityEngine;
+using System;
+ 
+public class AutoLocalize : MonoBehaviour
+{
+    void Start()
+    {
+        // -1 means no language is saved yet, so the device locale is read only on the first run.
+        if (GameSaveManager.LanguagesIndex == -1)
+        {
+            StartLanguage();
+        }
+    }
+
+    void StartLanguage()
+    {
+        string deviceLanguage = GetLanguage();
+
+        if (deviceLanguage == "en")
+        {
+            GameSaveManager.LanguagesIndex = 0;
+        }
+        else if (deviceLanguage == "ja")
+        {
+            GameSaveManager.LanguagesIndex = 0;
+        }
+        else if (deviceLanguage == "ko")
+        {
+            GameSaveManager.LanguagesIndex = 0;
+        }
+        else if (deviceLanguage == "zh")//Chinese
+        {
+            // Only mainland China ("CN") gets index 1. Any other country, including "Error", gets
+            // index 2.
+            string country =  GetCountry();
+            
+            if (country == "CN")//Simple Chinese
+            {
+                GameSaveManager.LanguagesIndex = 1;
+            }
+            else//Traditional Chinese
+            {
+                GameSaveManager.LanguagesIndex = 2;
+            }
+        }
+        else
+        {
+            GameSaveManager.LanguagesIndex = 0;
+        }
+
+        // The index selects from Localization.knownLanguages, so that list needs at least three
+        // entries in the order used above.
+        Localization.language = Localization.knownLanguages[GameSaveManager.LanguagesIndex];
+    }
+
+    /// <summary>
+    /// Reads the default Java Locale through the Android bridge. Any exception returns "Error",
+    /// which the caller treats as an unknown language.
+    /// </summary>
+    public static string GetLanguage()
+    {
+        try
+        {
+            AndroidJavaClass clsLocale = new AndroidJavaClass("java.util.Locale");
+            AndroidJavaObject objLocale = clsLocale.CallStatic<AndroidJavaObject>("getDefault");
+    
+            string language = objLocale.Call<string>("getLanguage");
+    
+            return language;
+        }
+        catch (Exception)
+        {
+            return "Error";
+        }
+    }
+
+    public static string GetCountry()
+    {
+        try
+        {
+            AndroidJavaClass clsLocale = new AndroidJavaClass("java.util.Locale");
+            AndroidJavaObject objLocale = clsLocale.CallStatic<AndroidJavaObject>("getDefault");
+    
+            string country = objLocale.Call<string>("getCountry");
+    
+            return country;
+        }
+        catch (Exception)
+        {
+            return "Error";
+        }
+    }
+}
