@@ -283,7 +283,7 @@ public class InGameUIController : MonoBehaviour {
 		{
 			sp_itemIcon.spriteName = "DASHSTART";
 		}
-		else if(type == ConsumablesType.REVIVE)
+		else if(type == ConsumablesType.RESURRECT)
 		{
 			sp_itemIcon.spriteName = "REVIVE";
 		}

@@ -16,13 +16,9 @@ public class PathMoveManager : MonoBehaviour {
 	
 	public PathType drawPath = PathType.NONE;
 	
-	/// <summary>
-	/// Returns null while drawPath is NONE, even for a valid type; this gate ties runtime lookup to
-	/// the editor setting.
-	/// </summary>
 	public PathMoveData GetPathMoveData(PathType type, Vector3 pos, float scale = 1)
 	{
-		if(drawPath == PathType.NONE)
+		if(type == PathType.NONE)
 		{
 			return null;
 		}
