@@ -48,12 +48,9 @@ namespace UnityEngine
         internal static string s_loaded = "";
         public static void LoadLevel(string name) { Engine.s_pendingLevel = name; }
         public static string loadedLevelName { get { return s_loaded; } }
-        public static bool isLoadingLevel { get { return Engine.s_pendingLevel != null; } }
         /// <summary>The game is an Android build; the stand-ins answer as that player.</summary>
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static string persistentDataPath
         {
             get
@@ -68,13 +65,8 @@ namespace UnityEngine
             get { return Environment.GetEnvironmentVariable("GAME_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
-        /// <summary>Sends OnApplicationQuit to the active objects once and sets EngineHost.QuitRequested.</summary>
-        public static void Quit()
-        {
-            if (EngineHost.QuitRequested) return;
-            EngineHost.QuitRequested = true;
-            EngineHost.SendToAll("OnApplicationQuit");
-        }
+        /// <summary>Sets EngineHost.QuitRequested; the host ends its loop and sends OnApplicationQuit.</summary>
+        public static void Quit() { EngineHost.QuitRequested = true; }
     }
 
     public class TextAsset : Object
@@ -166,9 +158,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319
     }
 
     public static class Input
@@ -177,24 +167,13 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return s_now.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_now.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool anyKeyDown { get { return s_now.Count > 0; } }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-        public static int touchCount { get { return 0; } }
     }
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 }

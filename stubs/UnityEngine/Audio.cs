@@ -22,11 +22,7 @@ namespace UnityEngine
         public float time;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; time = 0; }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { isPlaying = false; time = 0; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
     }
 
     public sealed class AudioListener : Behaviour

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Component, Behaviour and Transform (position model: world = parent world + local; scale/rotation kept as state).
+// Stand-in for Unity's Component, Behaviour and Transform (position model: world = parent world + local; scale/rotation kept as state only).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,10 +16,6 @@ namespace UnityEngine
         public override string name { get { return m_go != null ? m_go.name : base.name; } set { if (m_go != null) m_go.name = value; else base.name = value; } }
         public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
         public Collider collider { get { return GetComponent<Collider>(); } }
-        public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public bool CompareTag(string t) { return m_go.tag == t; }
 
         public Component GetComponent(Type type) { return m_go.GetComponent(type); }
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
@@ -31,11 +27,9 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_go.GetComponentsInChildren(type, includeInactive); }
-        public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_go.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { m_go.SendMessage(methodName, null, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_go.SendMessageUpwards(methodName, value, options); }
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_go.BroadcastMessage(methodName, value, options); }
         public void BroadcastMessage(string methodName, SendMessageOptions options) { m_go.BroadcastMessage(methodName, null, options); }
     }
@@ -53,7 +47,6 @@ namespace UnityEngine
                 if (m_awoken && m_go != null && m_go.activeInHierarchy) Engine.SetLive(this, value);
             }
         }
-        public bool isActiveAndEnabled { get { return m_live; } }
     }
 
     public class Transform : Component, IEnumerable
@@ -70,18 +63,8 @@ namespace UnityEngine
             set { m_localPosition = m_parent == null ? value : value - m_parent.position; }
         }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-        public Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
-        public Quaternion rotation
-        {
-            get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
-            set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
-        }
-        public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 TransformPoint(Vector3 p) { return position + p; }
-        public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
-        public void Translate(Vector3 d) { m_localPosition += d; }
 
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -100,10 +83,6 @@ namespace UnityEngine
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int i) { return m_children[i]; }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
-        public void SetAsLastSibling() { if (m_parent != null) { m_parent.m_children.Remove(this); m_parent.m_children.Add(this); } }
-        public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.parent = null; }
         public Transform Find(string name)
         {
             Transform cur = this;
@@ -116,7 +95,6 @@ namespace UnityEngine
             }
             return cur;
         }
-        public Transform FindChild(string name) { return Find(name); }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
     }
 }

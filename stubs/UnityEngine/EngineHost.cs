@@ -19,11 +19,6 @@ namespace UnityEngine
         /// <summary>Input.GetKeyDown(k) is true during the next frame.</summary>
         public static void QueueKey(KeyCode k) { Input.s_queued.Add(k); }
         public static IEnumerable<GameObject> AllObjects { get { return Engine.Objects.ToArray(); } }
-        /// <summary>Sends a message (e.g. OnApplicationPause) to every active GameObject.</summary>
-        public static void SendToAll(string message, object value = null)
-        {
-            foreach (GameObject g in Engine.Objects.ToArray()) Engine.Send(g, message, value);
-        }
         /// <summary>Destroys every object (DontDestroyOnLoad ones too) and resets time, keys, quit and level state.</summary>
         public static void Reset()
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's colliders, textures, renderer/material, WWW, Gizmos, attributes and the Android bridge (off-device).
+// Stand-in for Unity's colliders, textures, WWW, attributes and the Android bridge (off-device).
 using System;
 using System.Globalization;
 
@@ -23,12 +23,6 @@ namespace UnityEngine
         public Vector2 offset { get { return center; } set { center = value; } }
         public override Bounds bounds { get { return new Bounds(transform.position + (Vector3)center, size); } }
     }
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        public Vector2 center;
-        public override Bounds bounds { get { return new Bounds(transform.position + (Vector3)center, new Vector3(radius * 2, radius * 2, 0)); } }
-    }
 
     public class Texture : Object
     {
@@ -38,24 +32,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
-    public class Material : Object
-    {
-        public Shader shader;
-        public Texture mainTexture;
-        public Color color = Color.white;
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
-    }
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-        public Material material, sharedMaterial;
-        public int sortingOrder;
     }
 
     /// <summary>No network here: every request finishes one frame later with an error.</summary>
@@ -73,21 +49,7 @@ namespace UnityEngine
         public void Dispose() { }
     }
 
-    public static class Gizmos
-    {
-        public static Color color { get; set; }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-    }
-
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
@@ -116,14 +78,11 @@ namespace UnityEngine
             }
             throw new Exception("JNI: no Java VM (" + m_class + "." + methodName + ")");
         }
-        public void Call(string methodName, params object[] args) { throw new Exception("JNI: no Java VM (" + m_class + "." + methodName + ")"); }
         public T CallStatic<T>(string methodName, params object[] args)
         {
             if (methodName == "getDefault" && typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject("java.util.Locale");
             throw new Exception("JNI: no Java VM (" + m_class + "." + methodName + ")");
         }
-        public void CallStatic(string methodName, params object[] args) { throw new Exception("JNI: no Java VM (" + m_class + "." + methodName + ")"); }
-        public T GetStatic<T>(string fieldName) { throw new Exception("JNI: no Java VM (" + m_class + "." + fieldName + ")"); }
         public void Dispose() { }
 
         static string[] Locale()
@@ -149,6 +108,5 @@ namespace UnityEngine
     public static class AndroidJNI
     {
         public static int AttachCurrentThread() { return 0; }
-        public static int DetachCurrentThread() { return 0; }
     }
 }
