@@ -81,6 +81,7 @@ public class AudioManager : MonoBehaviour
 		LEVELUP,
 		GOT_REWARD
 	}
+	public static class ButtonSE { public const int BUTTON_DECIDE = (int)MenuSFXIdx.NEXT, BUTTON_BACK = (int)MenuSFXIdx.BACK; }
 
 	public static AudioObject PlayInGameSFX(int idx)
 	{

@@ -161,7 +161,7 @@ public class DailyBonusManager : MonoBehaviour {
 			// A sidekick or hamster already owned (level 1 or more) is converted to coins of the
 			// row quantity instead.
 			string save_key = GameSaveManager.GetSideKickLevelSaveID(row._SUBTYPE);
-			int currLvl = GameSaveManager.GetSideKickLevel(save_key);
+			int currLvl = GameSaveManager.GetSideKickLevel(row._SUBTYPE);
 			if(currLvl < 1){
 				GameSaveManager.SaveSideKickLevel(row._SUBTYPE,1);
 			}else{
@@ -169,7 +169,7 @@ public class DailyBonusManager : MonoBehaviour {
 			}
 		}else if(row._TYPE == "Hamster"){
 			string save_key = GameSaveManager.GetHamsterLevelSaveID(row._SUBTYPE);
-			int currLvl = GameSaveManager.GetHamsterLevel(save_key);
+			int currLvl = GameSaveManager.GetHamsterLevel(row._SUBTYPE);
 			if(currLvl < 1){
 				GameSaveManager.SaveHamsterLevel(row._SUBTYPE,1);
 			}else{

@@ -206,6 +206,10 @@ public class GamePrepareManager : MonoBehaviour
         int coin = 0;
         int exp = 0;
         string ppl = string.Empty;
+        // The consumable exp multipliers (Extra Exp) of the run also scale the distance exp.
+        float expMultiple = 1f;
+        foreach (float m in (fromRecord ? GameSaveManager.LastGameExpMultipleDict : GameStateManager.Instance.ResultStates.expMultipleDict).Values)
+            expMultiple *= m;
 
         if (fromRecord)
         {
@@ -214,7 +218,7 @@ public class GamePrepareManager : MonoBehaviour
             // with multiple 1.25 gives 1500. The cast truncates toward zero.
             score = (int)(GameSaveManager.LastGameScore * scoreMultiple);
             coin = GameSaveManager.LastGameCoin;
-            exp = (int) (GameSaveManager.LastGameRunDistance * GameStateManager.Instance.ResultStates.disExpMultiple);
+            exp = (int) (GameSaveManager.LastGameRunDistance * GameStateManager.Instance.ResultStates.disExpMultiple * expMultiple);
 
 
             TapjoyManager.CompletePPAReachStage(GameSaveManager.LastGameStateReach);
@@ -230,7 +234,7 @@ public class GamePrepareManager : MonoBehaviour
             scoreMultiple = GameStateManager.Instance.ResultStates.scoreMultiple;
             score = (int)(GameStateManager.Instance.ResultStates.score * scoreMultiple);
             coin = GameStateManager.Instance.ResultStates.coin;
-            exp = (int) (GameStateManager.Instance.ResultStates.runDistance * GameStateManager.Instance.ResultStates.disExpMultiple);
+            exp = (int) (GameStateManager.Instance.ResultStates.runDistance * GameStateManager.Instance.ResultStates.disExpMultiple * expMultiple);
 
             TapjoyManager.CompletePPAReachStage(GameStateManager.Instance.ResultStates.stateReach);
 

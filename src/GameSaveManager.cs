@@ -849,7 +849,7 @@ public class GameSaveManager {
 				string[] vals = Load<string>(IN_GAME_EXPM_VAL).Split(',');
 				// The dictionary is returned only when the two lists have the same length. If they
 				// differ, an empty dictionary comes back.
-				if (keys.Length > 0 && keys.Length == vals.Length)
+				if (keys[0].Length > 0 && keys.Length == vals.Length)
 				{
 					for (int i = 0; i < keys.Length; i++)
 					{
@@ -869,8 +869,7 @@ public class GameSaveManager {
 			string	valSaved = string.Empty;
 			bool	isFirst = true;
 			
-			// An empty dictionary saves two empty strings. Splitting an empty string gives one
-			// empty key, so loading it back yields a single entry.
+			// An empty dictionary saves two empty strings, which load back as an empty dictionary.
 			foreach (KeyValuePair<string, float> pair in value)
 			{
 				if (isFirst)

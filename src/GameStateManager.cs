@@ -89,15 +89,14 @@ public class GameStateManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Empty multiplier dictionaries are not written, so the saved dictionaries from an earlier run
-    /// stay in place and come back in LoadInGameMultiple.
+    /// The exp dictionary is always written, as the recorded result applies it. An empty coin
+    /// dictionary is not written, so an earlier run's saved one stays in place.
     /// </summary>
     public void SaveInGameMultiple()
     {
         GameSaveManager.LastGameScoreMultiple = resultStates.scoreMultiple;
 
-        if (resultStates.expMultipleDict.Count > 0)
-            GameSaveManager.LastGameExpMultipleDict = resultStates.expMultipleDict;
+        GameSaveManager.LastGameExpMultipleDict = resultStates.expMultipleDict;
 
         if (resultStates.coinMultipleDict.Count > 0)
             GameSaveManager.LastGameCoinMultipleDict = resultStates.coinMultipleDict;

@@ -105,7 +105,7 @@ public class MenuUIController : MonoBehaviour
             }
             else
             {
-                if (GamePrepareManager.Instance.PopupController.GetLastPopupType() != GamePopup.PopupType.Loading)
+                if (GamePrepareManager.Instance.PopupController.GetLastPopupType() != GamePopup.PopupType.Basic)
                 {
                     GamePrepareManager.Instance.PopupController.CloseTopPopup();
                 }
@@ -491,9 +491,9 @@ public class MenuUIController : MonoBehaviour
         FlurryManager.EndGameSessionBreakdown("Loading Menu Page");
         FlurryManager.StartGameSessionBreakdown("Main Page");
         UpdateMenuBoards(MenuState.Leaderboard);
-        // The menu tips come first while the tutorial is at the MENU stage. Once the tips finish,
-        // the daily bonus check runs from their callback instead of here.
-        if (GameSaveManager.TutorialProcess == GameSaveManager.TutorialState.MENU)
+        // The menu tips come first for a new player (NOTYET); their callback moves the tutorial to
+        // the MENU stage and runs the daily bonus check instead of here.
+        if (GameSaveManager.TutorialProcess == GameSaveManager.TutorialState.NOTYET)
         {
             ShowMenuTips();
         }

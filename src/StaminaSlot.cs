@@ -118,12 +118,13 @@ public class StaminaSlot : MonoBehaviour
 			CurrentStamina = Mathf.Min (maxHeart, CurrentStamina + offlineHeart);
 			GameSaveManager.CurrentStamina = CurrentStamina;
 			
-			// The leftover part of an interval becomes the wait for the next heart; e.g. 700 % 300
-			// = 100 s.
-			int remainTimeSec = (int)offlineTime.TotalSeconds % GameTimeManager.STAMINA_ADD_INTERVAL;
-			if (remainTimeSec > 0) {
-				GameTimeManager.SetNextAddStaminaTime (remainTimeSec);
-			}
+			// The rest of the current interval becomes the wait for the next heart; e.g. 700 s
+			// overdue gives 300 - 700 % 300 = 200 s.
+			int remainTimeSec = GameTimeManager.STAMINA_ADD_INTERVAL - (int)offlineTime.TotalSeconds % GameTimeManager.STAMINA_ADD_INTERVAL;
+			GameTimeManager.SetNextAddStaminaTime (remainTimeSec);
+			// Below max the flag is cleared so SetupHearts starts the countdown; at max it stays
+			// set so SetupHearts drops the saved time.
+			pendingAdd = CurrentStamina >= maxHeart;
 			SetupHearts (CurrentStamina);
 		} else {
 			// No saved time means no timer yet, so a full interval starts from now.
