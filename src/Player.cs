@@ -15,6 +15,7 @@ public class Player : MonoBehaviour
 	public float gravity = 60f;
 	public float maxFallSpeed = 30f;
 	public float jumpSpeed = 18f;
+	public float slideTime = 0.6f;
 	public float hitTime = 0.8f;
 	public float hitSpeedRate = 0.5f;
 	public float reviveTime = 2f;
@@ -29,6 +30,8 @@ public class Player : MonoBehaviour
 	int jumpCount;
 	bool grounded;
 	bool sliding;
+	bool slideHeld;
+	float slideTimer;
 	bool supported;
 	float supportY;
 	float stateTimer;
@@ -123,6 +126,9 @@ public class Player : MonoBehaviour
 		}
 		if (magnetTimer > 0f)
 			magnetTimer -= dt;
+		if (slideTimer > 0f)
+			slideTimer -= dt;
+		sliding = slideHeld || slideTimer > 0f;
 		if (stateTimer > 0f)
 		{
 			stateTimer -= dt;
@@ -190,8 +196,9 @@ public class Player : MonoBehaviour
 
 	public void UpdateControlState(bool firstButton, bool pressed)
 	{
+		// A tap slides for slideTime; holding the button keeps the slide going.
 		if (!firstButton)
-			sliding = pressed;
+			slideHeld = pressed;
 		if (!pressed || path != null || state == GameGlobal.PlayerState.EXPIRE
 			|| state == GameGlobal.PlayerState.TUNNELING || state == GameGlobal.PlayerState.KATA)
 			return;
@@ -209,6 +216,8 @@ public class Player : MonoBehaviour
 		}
 		else
 		{
+			slideTimer = slideTime;
+			sliding = true;
 			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.SLIDE);
 			// Sliding in the air drops the runner down at once.
 			if (!grounded)

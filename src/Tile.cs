@@ -25,6 +25,7 @@ public class Tile : MonoBehaviour
 	protected TileData data;
 	protected TileSpawnController spawner;
 	Transform _cachedTransform;
+	Vector3 spawnPosition;
 	bool inRegion;
 
 	public Transform cachedTransform
@@ -37,6 +38,9 @@ public class Tile : MonoBehaviour
 		}
 	}
 
+	public TileData Data { get { return data; } }
+	public Vector3 SpawnPosition { get { return spawnPosition; } }
+
 	public virtual void SetTile(TileSpawnController owner, TileData tileData, Vector3 localPos, int id)
 	{
 		spawner = owner;
@@ -46,6 +50,7 @@ public class Tile : MonoBehaviour
 		height = tileData.height;
 		tileID = id;
 		inRegion = false;
+		spawnPosition = localPos;
 		cachedTransform.localPosition = localPos;
 		gameObject.SetActive(true);
 	}

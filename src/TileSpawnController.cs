@@ -4,7 +4,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Places the tiles of a LevelData under tileRoot as the reported distance (world x) comes within
 /// spawnAhead of them, and removes the ones left despawnBehind behind it. When a level's tiles run
-/// out the next level starts where it ended, if OnAllTileSpawned hands one over.
+/// out the next level starts where it ended, if OnAllTileSpawned hands one over. Tiles cleared by
+/// DespawnAllTile that were still ahead come back as the distance reaches them again.
 /// </summary>
 public class TileSpawnController : MonoBehaviour
 {
@@ -29,7 +30,9 @@ public class TileSpawnController : MonoBehaviour
 	float levelStart;
 	float levelLength;
 	float spawnedUntil;
+	float lastDistance = float.MinValue;
 	List<Tile> liveTiles = new List<Tile>();
+	List<KeyValuePair<TileData, Vector3>> respawnTiles = new List<KeyValuePair<TileData, Vector3>>();
 
 	public bool IsPlaying
 	{
@@ -51,6 +54,7 @@ public class TileSpawnController : MonoBehaviour
 	public void Init()
 	{
 		DespawnAllTile();
+		respawnTiles.Clear();
 		level = null;
 	}
 
@@ -81,6 +85,7 @@ public class TileSpawnController : MonoBehaviour
 	public void ResetLevel()
 	{
 		DespawnAllTile();
+		respawnTiles.Clear();
 		levelStart = 0f;
 		spawnedUntil = 0f;
 		SetNextLevelData(startLevel);
@@ -89,6 +94,14 @@ public class TileSpawnController : MonoBehaviour
 	public void LoadTileToDis(int distance)
 	{
 		float rootX = tileRoot.position.x;
+		lastDistance = distance;
+		for (int i = respawnTiles.Count - 1; i >= 0; i--)
+		{
+			if (rootX + respawnTiles[i].Value.x > distance + spawnAhead)
+				continue;
+			SpawnTile(respawnTiles[i].Key, respawnTiles[i].Value.x, respawnTiles[i].Value.y);
+			respawnTiles.RemoveAt(i);
+		}
 		while (level != null && levelLength > 0f)
 		{
 			if (nextTile >= tiles.Length)
@@ -136,8 +149,11 @@ public class TileSpawnController : MonoBehaviour
 	{
 		foreach (Tile t in liveTiles)
 		{
-			if (t != null)
-				Destroy(t.gameObject);
+			if (t == null)
+				continue;
+			if (t.gameObject.activeSelf && t.cachedTransform.position.x + t.width >= lastDistance)
+				respawnTiles.Add(new KeyValuePair<TileData, Vector3>(t.Data, t.SpawnPosition));
+			Destroy(t.gameObject);
 		}
 		liveTiles.Clear();
 	}
