@@ -272,11 +272,11 @@ public class GamePrepareManager : MonoBehaviour
             if (state == GamePopup.PopupState.Disappear)
             {
                 // This runs as an asynchronous callback, so the weekly high score and the upload
-                // can finish after the steps below. They only run when this score beats the score
-                // the Facebook call returns.
+                // can finish after the steps below. They only run when this score beats both the
+                // Facebook score (-1 when logged out or on error) and the saved weekly best.
                 FBManager.GetPlayerScore(new GameDelegate.IntDelegate(delegate(int intValue)
                 {
-                    if (score > intValue)
+                    if (score > Mathf.Max(intValue, GameSaveManager.HighestGameScoreWeekly))
                     {
                         GameSaveManager.HighestGameScoreWeekly = score;
                         FBManager.UplaodScore(score, new GameDelegate.BoolDelegate(delegate(bool boolValue)
