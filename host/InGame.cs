@@ -21,8 +21,15 @@ public static class InGame
         sm.offsetNormal = sm.offsetBonus = sm.offsetKata = new Vector3(0f, 0f, -10f);
         sm.bonusTileSpawner.tileRoot.localPosition = new Vector3(0f, 100f, 0f);
         sm.kataTileSpawner.tileRoot.localPosition = new Vector3(0f, -100f, 0f);
+        // Tile templates by Tile.TileType: Ground, Region (a pit), Obstacle, PowerUps, Tunnel, Building.
+        Tile ground = Wire.Prefab<Tile>("Ground");
+        Tile[] tiles = { ground, ground, Wire.Prefab<Obstacle>("Obstacle"), Wire.Prefab<PowerUps>("PowerUp"),
+                         Wire.Prefab<Tunnel>("Tunnel"), Wire.Prefab<Building>("Building") };
+        foreach (TileSpawnController ts in new[] { sm.normalTileSpawner, sm.bonusTileSpawner, sm.kataTileSpawner })
+            ts.tilePrefabs = tiles;
 
         igm.peopleManager.charPrefab = Wire.Prefab<People>("People");
+        igm.peopleManager.groundLevel = sm.kataTileSpawner.tileRoot.localPosition.y;
 
         PathMoveManager pm = igm.pathMoveManager;
         pm.pathMoveDatas = new PathMoveData[5];
@@ -34,8 +41,15 @@ public static class InGame
                 movePath = i == 4 ? new[] { Vector3.zero, Vector3.up, Vector3.right, Vector3.down, Vector3.zero } : new[] { Vector3.zero, dirs[i] }
             };
 
-        igm.pupsController.raindropPrefab = Wire.Prefab<PowerUps>("Raindrop");
-        igm.pupsController.raindropData = new TileData();
+        // Rain falls from a box that travels with the camera, ahead of the runner.
+        InGamePowerupsController pc = igm.pupsController;
+        pc.raindropPrefab = Wire.Prefab<PowerUps>("Raindrop");
+        pc.raindropData = new TileData { tileType = Tile.TileType.PowerUps, pathType = PathMoveManager.PathType.DOWN };
+        pc.raindropData.info.intVal = 1;
+        pc.raindropBoxTrans.parent = igm.followPlayerCam.transform;
+        pc.raindropBoxTrans.localPosition = new Vector3(8f, 9f, 0f);
+        pc.raindropBox.transform.parent = pc.raindropBoxTrans;
+        pc.raindropBox.size = new Vector2(12f, 1f);
 
         InGameUIController ui = igm.uiController;
         ui.timeDecors = Wire.Many<UISprite>(ui, 6, i => "decor_" + i);

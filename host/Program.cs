@@ -1,13 +1,14 @@
-// The start: `dotnet run --project host`, then one command per line on standard input
+// The start: `dotnet run --project host [scene]`, then one command per line on standard input
 // (click/press/release <name> [index], key escape, wait <s>, show, get/set <save tag>, pause, resume, quit).
+// A scene argument (e.g. Menu) starts there after one frame of Logo, for trying a scene directly.
 using System;
 
 public static class Program
 {
-    public static int Main()
+    public static int Main(string[] args)
     {
         Session s = new Session();
-        s.Start();
+        s.Start(args.Length > 0 ? args[0] : "Logo");
         string line;
         while (!s.Ended && (line = Console.ReadLine()) != null)
         {

@@ -18,8 +18,11 @@ public class Session
     readonly Dictionary<int, string> seenPopups = new Dictionary<int, string>();
     PopupController popups;
 
-    /// <summary>Clears every object and loads the first scene, Logo.</summary>
-    public void Start()
+    /// <summary>
+    /// Clears every object and loads the first scene, Logo. With another scene, Logo runs one frame (so its
+    /// kept objects start) and that scene is then loaded at once, as when a later scene is played first.
+    /// </summary>
+    public void Start(string scene = "Logo")
     {
         EngineHost.Reset();
         seenPopups.Clear();
@@ -27,7 +30,13 @@ public class Session
         Ended = false;
         EngineHost.SceneBuilder = Load;
         EngineHost.LoadScene("Logo");
+        if (scene == "Logo") return;
+        Wait(Frame);
+        EngineHost.LoadScene(scene);
     }
+
+    /// <summary>The loaded scene's name.</summary>
+    public string Scene { get { return Application.loadedLevelName; } }
 
     void Load(string scene)
     {
@@ -171,7 +180,8 @@ public class Session
                 {
                     MethodInfo m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
                     if (m == null) continue;
-                    m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg });
+                    try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
+                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
                     break;
                 }
             }
