@@ -260,7 +260,7 @@ public static class Scenes
         Popup<ConfirmPopup>(list);
         Popup<PurchasePopup>(list);
         Popup<MissionPopup>(list);
-        Popup<RankPopup>(list);
+        Wire.Add<UIEventListener>(Popup<RankPopup>(list).btn_share.gameObject);
         Popup<UpgradeHamsterPopup>(list);
         Popup<UpgradeSideKickPopup>(list);
 

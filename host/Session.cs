@@ -237,6 +237,22 @@ public class Session
         return list;
     }
 
+    /// <summary>Names of the tappable objects on screen (within the top popup if one is open).</summary>
+    public List<string> Buttons()
+    {
+        List<string> names = new List<string>();
+        BasicPopup top = TopPopup();
+        foreach (GameObject go in EngineHost.AllObjects)
+        {
+            if (go == null || !go.activeInHierarchy || names.Contains(go.name) || OffScreen(go.transform)) continue;
+            if (top != null && !Under(go, top.transform)) continue;
+            Collider c = go.GetComponent<Collider>();
+            if ((c == null || c.enabled) && (go.GetComponent<UIEventListener>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIEventTrigger>() != null))
+                names.Add(go.name);
+        }
+        return names;
+    }
+
     /// <summary>Under a menu board that sits at its hidden position.</summary>
     static bool OffScreen(Transform t)
     {
@@ -264,7 +280,9 @@ public class Session
         PopupController pc = Popups();
         int queued = pc == null ? 0 : pc.NumOfPopupInQueue();
         Log("popups: " + (ps.Count == 0 ? "none" : string.Join(", ", ps)) + (queued > 0 ? " (+" + queued + " queued)" : ""));
-        foreach (KeyValuePair<string, string> l in Labels()) Log("  " + l.Key + ": " + l.Value);
+        if (Time.timeScale != 1f) Log("time scale: " + Time.timeScale);
+        foreach (KeyValuePair<string, string> l in Labels()) Log("  " + l.Key + ": " + l.Value.Replace("\n", " | "));
+        Log("buttons: " + string.Join(", ", Buttons()));
     }
 
     /// <summary>A saved value: an Easy Save tag of the save file, else a GameSaveManager property.</summary>
