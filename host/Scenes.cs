@@ -88,7 +88,8 @@ public static class Scenes
     {
         Camera(roots);
         LoadingController lc = Root<LoadingController>(roots, "Loading");
-        lc.numOfTips = 5;
+        // As many tips as the localization has TIPS_1, TIPS_2, ... keys.
+        while (Localization.Get("TIPS_" + (lc.numOfTips + 1)) != "TIPS_" + (lc.numOfTips + 1)) lc.numOfTips++;
     }
 
     // ---- Menu ----

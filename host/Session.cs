@@ -59,7 +59,8 @@ public class Session
         string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (w.Length == 0 || w[0].StartsWith("#") || Ended) return "";
         string arg = w.Length > 1 ? w[1] : null;
-        int idx = w.Length > 2 ? int.Parse(w[2]) : -1;
+        int idx;
+        if (w.Length < 3 || !int.TryParse(w[2], out idx)) idx = -1;
         switch (w[0])
         {
             case "click": Touch(arg, idx, g => UICamera.Tap(g)); break;

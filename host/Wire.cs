@@ -98,6 +98,8 @@ public static class Wire
             else
             {
                 Component comp = Add(child, ft);
+                // Tweens wait for the code that starts them.
+                if (comp is UITweener) ((UITweener)comp).enabled = false;
                 f.SetValue(c, comp);
                 if (ft.Assembly == GameAsm) Fill(comp, depth - 1);
             }
