@@ -64,7 +64,7 @@ public class Player : MonoBehaviour
 	public bool ultraDashing { get { return ultra && dashTimer > 0f; } }
 	public float maxDashSpeed { get { return Mathf.Max(data.dashSpeed, data.runSpeed); } }
 	public bool MagnetActived { get { return magnetTimer > 0f; } }
-	public float MagnetSize { get { return data.magnetSize; } }
+	public float MagnetSize { get { return Mathf.Max(data.magnetSize, GameStateManager.Instance.CurrentStates.magnetSize); } }
 	public bool EnterBonus { get { return enterBonus; } set { enterBonus = value; } }
 
 	public bool TimeOver
