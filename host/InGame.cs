@@ -47,7 +47,7 @@ public static class InGame
         pc.raindropData = new TileData { tileType = Tile.TileType.PowerUps, pathType = PathMoveManager.PathType.DOWN };
         pc.raindropData.info.intVal = 1;
         pc.raindropBoxTrans.parent = igm.followPlayerCam.transform;
-        pc.raindropBoxTrans.localPosition = new Vector3(8f, 9f, 0f);
+        pc.raindropBoxTrans.localPosition = new Vector3(8f, 13f, 0f);
         pc.raindropBox.transform.parent = pc.raindropBoxTrans;
         pc.raindropBox.size = new Vector2(12f, 1f);
 
@@ -62,6 +62,7 @@ public static class InGame
         ui.pausePanel.SetActive(false);
         ui.lb_countDown.enabled = false;
         ui.lb_gameEnd.enabled = false;
+        ui.warningLSprite.alpha = ui.warningRSprite.alpha = 0f;
         UISprite[] icons = Wire.Many<UISprite>(ui.itemStateBoard, Enum.GetNames(typeof(ConsumablesType)).Length, i => "item_" + (ConsumablesType)i);
         Wire.Set(ui.itemStateBoard, "itemIcons", icons);
         foreach (TimeLifeBar bar in new[] { ui.hpTimerBar, ui.kataTimerBar })
