@@ -1,5 +1,6 @@
 // Jobs J1-J8: boot splash, opening, title, menu start-up, menu tips, tutorial, page switch, escape.
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using GamePopup;
 using UnityEngine;
@@ -11,9 +12,12 @@ public abstract class SavedGameTest : GameTest
     /// <summary>A player who has seen the tips and tutorial and has claimed today's bonus.</summary>
     protected static readonly string[] Returning = { "set TUTORIALPROCESS 2", "set BGC 0" };
 
+    /// <summary>Starts from an empty save folder holding only these tags.</summary>
     protected void Given(params string[] sets)
     {
         EngineHost.Reset();
+        Directory.Delete(saveDir, true);
+        Directory.CreateDirectory(saveDir);
         Run(sets);
     }
 
