@@ -33,7 +33,11 @@ public class RunTests : GameTest
     /// <summary>Steps frames until cond holds (at most max seconds of game time); returns whether it did.</summary>
     bool Until(Func<bool> cond, float max)
     {
-        for (float t = 0f; t < max && !cond(); t += Session.Frame) s.Wait(Session.Frame);
+        for (float t = 0f; t < max; t += Session.Frame)
+        {
+            if (cond()) return true;
+            s.Wait(Session.Frame);
+        }
         return cond();
     }
 
@@ -157,12 +161,11 @@ public class RunTests : GameTest
     {
         StartRun();
         float max = M.CurrentGameStates.maxTimeLife;
-        M.AddCurrentTimeLife(1000f);
-        Assert.Equal(max, M.currentTimeLife);
-        Run("wait 1");
-        float before = M.currentTimeLife;
         M.PickPowerUps(PowerUps.PowerUpsType.LIFE, FirstId(PowerUps.PowerUpsType.LIFE));
-        Assert.True(M.currentTimeLife > before && M.currentTimeLife <= max);
+        Assert.Equal(max, M.currentTimeLife);
+        float last = Life;
+        Assert.True(Until(() => { bool up = Life > last + 1f; last = Life; return up; }, 25f), "no life pick-up met");
+        Assert.True(M.currentTimeLife <= max);
     }
 
     static int FirstId(PowerUps.PowerUpsType type)
@@ -386,9 +389,7 @@ public class RunTests : GameTest
     {
         StartRun();
         Assert.True(Until(() => P.TimeOver, 60f));
-        bool prompt = false;
-        Until(() => (prompt |= ItemPrompt) && false, 1f);
-        Assert.False(prompt);
+        for (int i = 0; i < 30; i++) { s.Wait(Session.Frame); Assert.False(ItemPrompt); }
         Assert.True(M.uiController.lb_gameEnd.enabled);
         Assert.Contains(M.uiController.lb_gameEnd.text, new[] { Localization.Get("END_GAME_1"), Localization.Get("END_GAME_2") });
         ResultStates r = GameStateManager.Instance.ResultStates;
