@@ -1,5 +1,5 @@
 // Stands in for the banner-ad plug-in (MoPubAndroid calls, MoPubAndroidManager events, MoPubAdPlacement).
-// Each call is logged; no ad is ever delivered: a banner request answers with onAdFailedEvent.
+// Each call is logged; no ad is ever delivered: a banner request answers with onAdFailedEvent on the next frame.
 using System;
 
 public enum MoPubAdPlacement { TopLeft, TopCenter, TopRight, Centered, BottomLeft, BottomCenter, BottomRight }
@@ -11,7 +11,7 @@ public static class MoPubAndroid
     public static void createBanner(string adUnitId, MoPubAdPlacement placement)
     {
         Log("createBanner " + adUnitId + " at " + placement + ": no ad available");
-        if (MoPubAndroidManager.onAdFailedEvent != null) MoPubAndroidManager.onAdFailedEvent("");
+        UnityEngine.Engine.s_nextFrame += () => { if (MoPubAndroidManager.onAdFailedEvent != null) MoPubAndroidManager.onAdFailedEvent(""); };
     }
 
     public static void destroyBanner() { Log("destroyBanner"); }

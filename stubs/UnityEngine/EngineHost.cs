@@ -27,6 +27,7 @@ namespace UnityEngine
             Engine.s_routines.Clear();
             Engine.s_destroy.Clear();
             Engine.s_pendingLevel = null;
+            Engine.s_nextFrame = null;
             Time.Reset();
             Input.s_queued.Clear(); Input.s_now.Clear();
             QuitRequested = false;
@@ -40,6 +41,8 @@ namespace UnityEngine
         internal static readonly List<Coroutine> s_routines = new List<Coroutine>();
         internal static readonly List<KeyValuePair<Object, float>> s_destroy = new List<KeyValuePair<Object, float>>();
         internal static string s_pendingLevel;
+        /// <summary>Plug-in answers that arrive as messages on the next frame, not inside the call.</summary>
+        internal static Action s_nextFrame;
         static readonly Dictionary<KeyValuePair<Type, string>, MethodInfo> s_methods = new Dictionary<KeyValuePair<Type, string>, MethodInfo>();
 
         internal static MethodInfo FindMethod(Type type, string name)
@@ -210,6 +213,9 @@ namespace UnityEngine
         {
             Time.Advance(dt);
             Input.s_now.Clear(); Input.s_now.UnionWith(Input.s_queued); Input.s_queued.Clear();
+            Action messages = s_nextFrame;
+            s_nextFrame = null;
+            if (messages != null) messages();
 
             var live = new List<Behaviour>();
             foreach (GameObject g in Objects.ToArray())
