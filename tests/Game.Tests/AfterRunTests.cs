@@ -205,7 +205,7 @@ public class AfterRunTests : LoggedGameTest
     public void J43_Notification_OptionIsSavedOnly()
     {
         bool before = GameSaveManager.GetGameSettingState(GameGlobal.SettingOption.Notification);
-        string log = Menu("click btn_setting", "wait 1", "click opt_Notification");
+        Menu("click btn_setting", "wait 1", "click opt_Notification");
         Assert.NotEqual(before, GameSaveManager.GetGameSettingState(GameGlobal.SettingOption.Notification));
         Assert.Equal("Option", TopType());
     }
