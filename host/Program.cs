@@ -1,5 +1,5 @@
 // The start: `dotnet run --project host [scene]`, then one command per line on standard input
-// (click/press/release <name> [index], key escape, wait <s>, show, get/set <save tag>, pause, resume, quit).
+// (click/press/release <name> [index], key escape, wait <s>, show, get <save tag>, pause, resume, quit).
 // A scene argument (e.g. Menu) starts there after one frame of Logo, for trying a scene directly.
 using System;
 

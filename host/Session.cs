@@ -73,7 +73,6 @@ public class Session
             case "wait": Wait(float.Parse(arg, CultureInfo.InvariantCulture)); break;
             case "show": Show(); break;
             case "get": Log(arg + " = " + Get(arg)); break;
-            case "set": SetSave(arg, w.Length > 2 ? w[2] : ""); break;
             case "pause": Broadcast("OnApplicationPause", true); break;
             case "resume": Broadcast("OnApplicationPause", false); break;
             case "quit": Quit(); return output.ToString();
@@ -293,21 +292,5 @@ public class Session
             return GameSaveManager.Load<System.Text.Json.JsonElement>(name).ToString();
         PropertyInfo p = typeof(GameSaveManager).GetProperty(name, BindingFlags.Static | BindingFlags.Public);
         return p == null ? "(none)" : Convert.ToString(p.GetValue(null), CultureInfo.InvariantCulture);
-    }
-
-    /// <summary>Writes a save tag as an edited save file would: true/false, an integer, a number, "now+/-seconds" (UTC ticks) or text.</summary>
-    void SetSave(string tag, string text)
-    {
-        bool b;
-        long l;
-        double d;
-        object v;
-        if (bool.TryParse(text, out b)) v = b;
-        else if (text.StartsWith("now")) v = DateTime.UtcNow.AddSeconds(text.Length > 3 ? double.Parse(text.Substring(3), CultureInfo.InvariantCulture) : 0).Ticks;
-        else if (long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out l)) v = l >= int.MinValue && l <= int.MaxValue ? (object)(int)l : l;
-        else if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out d)) v = (float)d;
-        else v = text;
-        GameSaveManager.Save(v, tag);
-        Log(tag + " := " + Get(tag));
     }
 }

@@ -6,7 +6,7 @@ using GamePopup;
 using UnityEngine;
 using Xunit;
 
-/// <summary>A save prepared with host `set` commands before the game starts (on an empty engine).</summary>
+/// <summary>A save prepared with `set` commands before the game starts (on an empty engine).</summary>
 public abstract class SavedGameTest : GameTest
 {
     /// <summary>A player who has seen the tips and tutorial and has claimed today's bonus.</summary>
