@@ -101,21 +101,8 @@ public static class Scenes
         typeof(IAPPackageStats), typeof(DailyBonusStats)
     };
 
-    /// <summary>
-    /// The run state object that GameStateManager.Instance makes from its Resources prefab on first use
-    /// (named, reset, kept across loads). The Resources stand-in has no prefabs, so it is made here the same way.
-    /// </summary>
-    static void KeptGameState()
-    {
-        if (GameObject.Find("GameStateManager") != null) return;
-        GameStateManager gs = Wire.Add<GameStateManager>(Wire.Obj("GameStateManager"));
-        gs.ResetState();
-        UnityEngine.Object.DontDestroyOnLoad(gs.gameObject);
-    }
-
     static void Menu(List<GameObject> roots)
     {
-        KeptGameState();
         Camera(roots);
         Audio(roots);
 
@@ -337,7 +324,6 @@ public static class Scenes
     // ---- StartLevel ----
     static void StartLevel(List<GameObject> roots)
     {
-        KeptGameState();
         Camera(roots);
         Audio(roots);
         InGame.Build(roots);

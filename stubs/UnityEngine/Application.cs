@@ -118,6 +118,15 @@ namespace UnityEngine
                 if (o != null && o.name == "") o.name = Path.GetFileName(path);
                 return o;
             }
+            if (File.Exists(json) && typeof(Component).IsAssignableFrom(type))
+            {
+                // A prefab: an active template under an inactive holder, so it is not live but its clones are.
+                GameObject holder = new GameObject("Resources");
+                holder.SetActive(false);
+                GameObject prefab = new GameObject(Path.GetFileName(path));
+                prefab.transform.parent = holder.transform;
+                return prefab.AddComponent(type);
+            }
             if (type == typeof(Object) || type == typeof(TextAsset))
                 foreach (string ext in new[] { ".txt", ".csv", ".bytes", ".json", ".xml" })
                     if (File.Exists(basePath + ext))
