@@ -341,7 +341,7 @@ public class MenuUIController : MonoBehaviour
                     }
                     break;
                 case GameGlobal.SettingOption.FBLogin:
-                    if (state == MenuState.Leaderboard)
+                    if (state == MenuState.Leaderboard && FBManager.IsLoggedIn())
                     {
                         board_leader.ShowScorePanel();
                         if (!board_leader.scoresReady)

@@ -179,6 +179,7 @@ namespace GamePopup
                     cellList[intValue].SetupCell(intValue, hamsterDataList[intValue]);
                     cellList[intValue].Selectable = true;
                     UpdateCoupon();
+                    if (intValue == selectedHamsterIndex) cellList[intValue].Select(true);
                     SelectHamster(intValue);
                 }
             });

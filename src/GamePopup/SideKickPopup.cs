@@ -164,6 +164,7 @@ namespace GamePopup
 					cellList [intValue].SetupCell (intValue, sidekickDataList [intValue]);
 					cellList [intValue].Selectable = true;
 					UpdateCoupon ();
+					if (intValue == selectedSideKickIndex) cellList [intValue].Select (true);
 					SelectSideKick (intValue);
 				}
 		});
