@@ -266,6 +266,8 @@ public class AfterRunTests : LoggedGameTest
         Assert.Contains("[popup] open Message", log);
         Assert.DoesNotContain("[FB] Login", log);
         Assert.False(FBManager.IsLoggedIn());
+        Run("click btn_close", "click btn_setting", "wait 1", "click opt_FBLogout", "wait 1", "click btn_close", "wait 1", "click btn_close", "wait 1");
+        Assert.NotNull(s.Find("btn_login"));
     }
 
     [Fact]

@@ -133,9 +133,10 @@ public class EconomyTests : LoggedGameTest
     public void J12_UpgradeHamster_PaysRowCostUntilMaxLevel()
     {
         GameSaveManager.SaveHamsterLevel("hs02", 2);
-        Menu("click btn_hamster", "wait 1", "click btn_lvup 1", "wait 1", "click btn_purchase", "wait 1");
+        Menu("click btn_hamster", "wait 1", "click btn_select 1", "click btn_lvup 1", "wait 1", "click btn_purchase", "wait 1");
         Assert.Equal("3", Tag("HAMSTER_LEVEL_hs02"));
         Assert.Equal("1400", Tag("CURRENT_COIN"));
+        Assert.Equal("Selected", s.Label("lb_select", 1));
         Run("click btn_lvup 1", "wait 1");
         Assert.Null(s.Find("btn_purchase"));
     }
