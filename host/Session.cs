@@ -171,21 +171,8 @@ public class Session
     /// <summary>Sends an application message (quit, pause) to every component that has it, as the engine does.</summary>
     public void Broadcast(string message, object arg)
     {
-        foreach (GameObject go in new List<GameObject>(EngineHost.AllObjects))
-        {
-            if (go == null || !go.activeInHierarchy) continue;
-            foreach (Component c in go.GetComponents<Component>())
-            {
-                for (Type t = c == null ? null : c.GetType(); t != null; t = t.BaseType)
-                {
-                    MethodInfo m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                    if (m == null) continue;
-                    try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { arg }); }
-                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-                    break;
-                }
-            }
-        }
+        foreach (GameObject go in EngineHost.AllObjects)
+            if (go != null && go.activeInHierarchy) go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
     }
 
     void WatchPopups()
