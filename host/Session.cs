@@ -172,7 +172,7 @@ public class Session
     public void Broadcast(string message, object arg)
     {
         foreach (GameObject go in EngineHost.AllObjects)
-            if (go != null && go.activeInHierarchy) go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
     }
 
     void WatchPopups()

@@ -34,9 +34,8 @@ public static class Localization
             Load();
             if (Array.IndexOf(mLanguages, value) < 0) return;
             PlayerPrefs.SetString("Language", value);
-            foreach (GameObject go in new List<GameObject>(EngineHost.AllObjects))
-                if (go != null && go.activeInHierarchy)
-                    go.SendMessage("OnLocalize", SendMessageOptions.DontRequireReceiver);
+            foreach (GameObject go in EngineHost.AllObjects)
+                go.SendMessage("OnLocalize", SendMessageOptions.DontRequireReceiver);
         }
     }
 

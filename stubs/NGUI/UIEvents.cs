@@ -50,9 +50,7 @@ public class UICamera : MonoBehaviour
 
     static void Notify(GameObject go, string funcName, object arg)
     {
-        if (go == null || !go.activeInHierarchy) return;
-        if (arg == null) go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
-        else go.SendMessage(funcName, arg, SendMessageOptions.DontRequireReceiver);
+        if (go != null) go.SendMessage(funcName, arg, SendMessageOptions.DontRequireReceiver);
     }
 }
 
