@@ -166,6 +166,7 @@ public class DailyBonusManager : MonoBehaviour {
 				GameSaveManager.SaveSideKickLevel(row._SUBTYPE,1);
 			}else{
 				GameSaveManager.CurrentCoins += row._QTY;
+				GamePrepareManager.Instance.MenuUIController.UpdateAccountBorad();
 			}
 		}else if(row._TYPE == "Hamster"){
 			string save_key = GameSaveManager.GetHamsterLevelSaveID(row._SUBTYPE);
@@ -174,6 +175,7 @@ public class DailyBonusManager : MonoBehaviour {
 				GameSaveManager.SaveHamsterLevel(row._SUBTYPE,1);
 			}else{
 				GameSaveManager.CurrentCoins += row._QTY;
+				GamePrepareManager.Instance.MenuUIController.UpdateAccountBorad();
 			}
 		}else if(row._TYPE == "Life"){
 			GameSaveManager.CurrentStamina += row._QTY;

@@ -49,7 +49,7 @@ public class AfterRunTests : LoggedGameTest
         Run("wait 4");
         Assert.Equal("Result", TopType());
         Assert.Equal("1,500", L("lb_score/numText"));
-        Assert.Equal("Level bonus: 25", L("ResultPopup(Clone)/lb_levelBonus"));
+        Assert.Equal("Level bonus: 25%", L("ResultPopup(Clone)/lb_levelBonus"));
         Assert.Equal("150", L("lb_coin/numText"));
         Assert.Equal("50", L("lb_exp/numText"));
         Assert.Equal("3000", Tag("CURRENT_COIN"));

@@ -214,8 +214,10 @@ public class RunTests : GameTest
         Assert.True(Until(() => M.gameMode == GameGlobal.GameMode.Bonus, 3f));
         Assert.True(P.transform.position.y > 90f);
         float life = Life;
+        int coins = M.currentCoin;
         Run("wait 1.5");
         Assert.Equal(life, Life);
+        Assert.True(M.currentCoin > coins && P.CurrentState == GameGlobal.PlayerState.TUNNELING, "coins " + coins + " -> " + M.currentCoin + ", " + P.CurrentState);
         Assert.True(Until(() => M.gameMode == GameGlobal.GameMode.Normal, 8f));
         Assert.True(Until(() => !M.inModeTransition, 3f));
         Assert.False(P.EnterBonus);

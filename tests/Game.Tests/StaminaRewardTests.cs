@@ -154,6 +154,7 @@ public class StaminaRewardTests : SavedGameTest
         Menu();
         Assert.Equal(3, GameSaveManager.GetSideKickLevel("sk02"));
         Assert.Equal(4000, GameSaveManager.CurrentCoins);
+        Assert.Equal("4,000", s.Label("numText", 0));
         Assert.Equal(1, GameSaveManager.GetHamsterLevel("hs03"));
         Assert.Equal(6, GameSaveManager.BonusGotCount);
     }
