@@ -1,6 +1,7 @@
 // The start: `dotnet run --project host [scene]`, then one command per line on standard input
 // (click/press/release <name> [index], key escape, wait <s>, show, get <save tag>, pause, resume, quit).
-// A scene argument (e.g. Menu) starts there after one frame of Logo, for trying a scene directly.
+// A scene argument (e.g. Menu) starts there after one frame of Logo, for trying a scene directly; the first
+// command is read after the scene's first frame.
 using System;
 
 public static class Program

@@ -59,10 +59,10 @@ public static class Scenes
         LogoSceneController logo = Root<LogoSceneController>(roots, "Logo");
         logo.logos = Wire.Many<UITexture>(logo, 2, i => "logo_" + i);
         foreach (UITexture t in logo.logos) t.alpha = 0f;
-        Root<FBManager>(roots, "FBManager");
+        // GameTimeManager shares FBManager's kept object: it starts once per launch and hears the app's quit.
+        Wire.Add<GameTimeManager>(Root<FBManager>(roots, "FBManager").gameObject);
         Root<AdManager>(roots, "AdManager");
         Root<AutoLocalize>(roots, "AutoLocalize");
-        Root<GameTimeManager>(roots, "GameTimeManager");
     }
 
     // ---- Opening: the storyboard and a full-screen tap target ----
@@ -199,6 +199,8 @@ public static class Scenes
         UpsButton[] ups = Wire.Many<UpsButton>(ub, Enum.GetNames(typeof(UpgradesType)).Length + 1, i => "up_" + Name(typeof(UpgradesType), i));
         foreach (UpsButton u in ups)
         {
+            // The button itself is the trigger; the child that Fill made for the field goes.
+            UnityEngine.Object.DestroyImmediate(u.eventTrigger.gameObject);
             u.eventTrigger = Wire.Add<UIEventTrigger>(u.gameObject);
             u.levelSpNames = new[] { "UI_lv_bar01", "UI_lv_bar02", "UI_lv_bar03", "UI_lv_bar04" };
             Wire.Set(u, "selectUpgsSpName", "UI_btn_select");
@@ -208,6 +210,7 @@ public static class Scenes
         ConsButton[] cbs = Wire.Many<ConsButton>(ub, cons.Count + 1, i => "cons_" + Name(typeof(ConsumablesType), i));
         foreach (ConsButton c in cbs)
         {
+            UnityEngine.Object.DestroyImmediate(c.eventTrigger.gameObject);
             c.eventTrigger = Wire.Add<UIEventTrigger>(c.gameObject);
             Wire.Set(c, "selectConsSpName", "UI_btn_select");
             Wire.Set(c, "unselectConsSpName", "UI_btn_unselect");

@@ -21,18 +21,25 @@ public class Session
     /// <summary>
     /// Clears every object and loads the first scene, Logo. With another scene, Logo runs one frame (so its
     /// kept objects start) and that scene is then loaded at once, as when a later scene is played first.
+    /// The scene then runs one frame, so its Start has run before the first command, as no tap reaches a
+    /// scene before its first frame. Returns what it printed.
     /// </summary>
-    public void Start(string scene = "Logo")
+    public string Start(string scene = "Logo")
     {
+        output.Clear();
         EngineHost.Reset();
         seenPopups.Clear();
         popups = null;
         Ended = false;
         EngineHost.SceneBuilder = Load;
         EngineHost.LoadScene("Logo");
-        if (scene == "Logo") return;
+        if (scene != "Logo")
+        {
+            Wait(Frame);
+            EngineHost.LoadScene(scene);
+        }
         Wait(Frame);
-        EngineHost.LoadScene(scene);
+        return output.ToString();
     }
 
     /// <summary>The loaded scene's name.</summary>
@@ -86,17 +93,18 @@ public class Session
     {
         GameObject go = Find(name, idx);
         if (go == null) { Log("no active object " + name); return; }
-        BasicPopup top = TopPopup();
-        if (top != null && !Under(go, top.transform))
+        Transform cover = Cover();
+        if (cover != null && !Under(go, cover))
         {
-            Log(name + " is behind the popup " + top.GetPopupType());
+            BasicPopup top = TopPopup();
+            Log(name + " is behind " + (top != null ? "the popup " + top.GetPopupType() : cover.name));
             return;
         }
         if (!act(go)) Log(name + " cannot be touched (collider off)");
     }
 
     /// <summary>
-    /// The active object named name: within the top popup if it has one, else the most recently created;
+    /// The active object named name: within the cover (see Cover) if it has one, else the most recently created;
     /// with idx >= 0, the idx-th such object in creation order.
     /// </summary>
     public GameObject Find(string name, int idx = -1)
@@ -104,15 +112,30 @@ public class Session
         List<GameObject> all = new List<GameObject>();
         foreach (GameObject go in EngineHost.AllObjects)
             if (go != null && go.name == name && go.activeInHierarchy) all.Add(go);
-        BasicPopup top = TopPopup();
-        if (top != null)
+        Transform cover = Cover();
+        if (cover != null)
         {
-            List<GameObject> inTop = all.FindAll(g => Under(g, top.transform));
+            List<GameObject> inTop = all.FindAll(g => Under(g, cover));
             if (inTop.Count > 0) all = inTop;
         }
         if (all.Count == 0) return null;
         if (idx < 0) return all[all.Count - 1];
         return idx < all.Count ? all[idx] : null;
+    }
+
+    /// <summary>What covers the screen and alone takes taps: the top popup, else the run's pause panel or the menu's tips board while shown.</summary>
+    public Transform Cover()
+    {
+        BasicPopup top = TopPopup();
+        if (top != null) return top.transform;
+        foreach (GameObject go in EngineHost.AllObjects)
+        {
+            if (go == null || !go.activeInHierarchy) continue;
+            InGameUIController ui = go.GetComponent<InGameUIController>();
+            if (ui != null && ui.pausePanel.activeInHierarchy) return ui.pausePanel.transform;
+            if (go.GetComponent<TipsBoard>() != null) return go.transform;
+        }
+        return null;
     }
 
     static bool Under(GameObject go, Transform root)
@@ -224,15 +247,15 @@ public class Session
         return list;
     }
 
-    /// <summary>Names of the tappable objects on screen (within the top popup if one is open).</summary>
+    /// <summary>Names of the tappable objects on screen (within the cover if there is one).</summary>
     public List<string> Buttons()
     {
         List<string> names = new List<string>();
-        BasicPopup top = TopPopup();
+        Transform cover = Cover();
         foreach (GameObject go in EngineHost.AllObjects)
         {
             if (go == null || !go.activeInHierarchy || names.Contains(go.name) || OffScreen(go.transform)) continue;
-            if (top != null && !Under(go, top.transform)) continue;
+            if (cover != null && !Under(go, cover)) continue;
             Collider c = go.GetComponent<Collider>();
             if ((c == null || c.enabled) && (go.GetComponent<UIEventListener>() != null || go.GetComponent<UIButton>() != null || go.GetComponent<UIEventTrigger>() != null))
                 names.Add(go.name);
@@ -251,7 +274,7 @@ public class Session
         return false;
     }
 
-    /// <summary>The text of the active label named name (within the top popup if it has one), or null.</summary>
+    /// <summary>The text of the active label named name (within the cover if there is one), or null.</summary>
     public string Label(string name, int idx = -1)
     {
         GameObject go = Find(name, idx);

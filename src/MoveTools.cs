@@ -59,7 +59,8 @@ public class MoveTools : MonoBehaviour
 			yield return new WaitForSeconds(delay);
 		while (true)
 		{
-			if (moveIds[mover] != id)
+			int current;
+			if (!moveIds.TryGetValue(mover, out current) || current != id)
 				yield break;
 			if (mover == null || (follow && target == null))
 			{

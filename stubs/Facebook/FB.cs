@@ -4,7 +4,8 @@
 // are answered from <persistentDataPath>/fb_local.json, read on every call:
 //   {"session":{"id":"..","name":"..","permissions":[..]},"data":[{"score":N,"user":{"id":"..","name":".."}}]}
 // (no "session" = logged out; "data" holds every local user's posted score). Posting a score needs
-// publish_actions, as on the real service. Dialogs (AppRequest, Feed) answer as a user who closed them.
+// publish_actions, as on the real service. The AppRequest dialog sends the request to the other users in
+// "data" (closed when there is none); the Feed dialog logs its text and answers as a user who closed it.
 // With GAME_OFFLINE=1 login and Graph calls fail. Callbacks run at once.
 using System;
 using System.Collections.Generic;
@@ -189,15 +190,32 @@ public static class FB
     public static void AppRequest(string message, string[] to, string filters, string[] excludeIds, int? maxRecipients,
         string data, string title, FacebookDelegate callback)
     {
-        Log("AppRequest dialog \"" + title + "\": closed by the user");
-        if (callback != null) callback(Ok(Obj("cancelled", true)));
+        string me = UserId;
+        List<object> ids = new List<object>();
+        foreach (object e in (List<object>)Load()["data"])
+        {
+            string uid = UserOf(e);
+            if (uid != null && uid != me && !ids.Contains(uid)) ids.Add(uid);
+        }
+        FBResult r;
+        if (ids.Count == 0)
+        {
+            Log("AppRequest dialog \"" + title + "\": closed by the user");
+            r = Ok(Obj("cancelled", true));
+        }
+        else
+        {
+            Log("AppRequest dialog \"" + title + "\": sent to " + string.Join(", ", ids));
+            r = Ok(Obj("request", IdOf(title + DateTime.UtcNow.Ticks), "to", ids));
+        }
+        if (callback != null) callback(r);
     }
 
     public static void Feed(string toId, string link, string linkName, string linkCaption, string linkDescription,
         string picture, string mediaSource, string actionName, string actionLink, string reference,
         Dictionary<string, string[]> properties, FacebookDelegate callback)
     {
-        Log("Feed dialog \"" + linkName + "\": closed by the user");
+        Log("Feed dialog \"" + linkName + "\": " + linkCaption + " | " + linkDescription + ": closed by the user");
         if (callback != null) callback(Ok(Obj("cancelled", true)));
     }
 

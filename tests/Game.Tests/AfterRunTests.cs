@@ -314,6 +314,16 @@ public class AfterRunTests : LoggedGameTest
     }
 
     [Fact]
+    public void J50_InviteFriends_SendsToOtherLocalUser_OnlyOnce()
+    {
+        System.IO.File.WriteAllText(System.IO.Path.Combine(saveDir, "fb_local.json"), "{\"data\":[{\"score\":900,\"user\":{\"id\":\"200\",\"name\":\"friend\"}}]}");
+        Menu("click btn_login", "wait 2", "click addFriendListener", "wait 1");
+        Assert.Equal("200", Tag("INVITED_LIST"));
+        Run("click addFriendListener", "wait 1");
+        Assert.Equal("200", Tag("INVITED_LIST"));
+    }
+
+    [Fact]
     public void J51_RateGame_AskedOncePerDayAndOkRates()
     {
         GameSaveManager.NumOfPlayDay = 1;

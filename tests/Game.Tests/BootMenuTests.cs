@@ -101,7 +101,7 @@ public class BootMenuTests : SavedGameTest
         Assert.Equal("UI_Main_lifebar04", s.Find("heart_5").GetComponent<UISprite>().spriteName);
         Assert.Equal(0, GameSaveManager.SelectedHamsterIDX);
         Assert.Equal(0, GameSaveManager.SelectedSideKickIDX);
-        Assert.True(Visible("btn_login"));
+        Assert.NotNull(s.Find("btn_login"));
     }
 
     [Fact]
@@ -124,7 +124,8 @@ public class BootMenuTests : SavedGameTest
     {
         string o = Menu();
         Assert.Equal("page 1/3", s.Label("caption"));
-        o += Run("click nextBtn", "click nextBtn");
+        Assert.Equal(new[] { "nextBtn" }, s.Buttons());
+        o += Run("click btn_next", "click nextBtn", "click nextBtn");
         Assert.Equal("page 3/3", s.Label("caption"));
         Assert.Equal(GameSaveManager.TutorialState.NOTYET, GameSaveManager.TutorialProcess);
         o += Run("click nextBtn", "wait 1");

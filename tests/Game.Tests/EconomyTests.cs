@@ -7,6 +7,13 @@ using GamePopup;
 /// <summary>Base for tests that also read what the game and its plug-ins log to the console.</summary>
 public abstract class LoggedGameTest : GameTest
 {
+    /// <summary>A player who has seen the menu tips (they cover the menu) and has claimed today's bonus.</summary>
+    protected LoggedGameTest()
+    {
+        GameSaveManager.TutorialProcess = GameSaveManager.TutorialState.MENU;
+        GameSaveManager.BonusGotCount = 0;
+    }
+
     protected string Logged(Func<string> act)
     {
         TextWriter old = Console.Out;

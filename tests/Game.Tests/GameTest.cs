@@ -24,8 +24,7 @@ public abstract class GameTest : IDisposable
     /// <summary>Starts at scene (Logo by default) and runs the commands in order.</summary>
     protected string Play(string scene, params string[] commands)
     {
-        s.Start(scene);
-        return Run(commands);
+        return s.Start(scene) + Run(commands);
     }
 
     protected string Run(params string[] commands)

@@ -16,6 +16,7 @@ public class PersistenceTests : SavedGameTest
         Run("quit");
         Assert.True(s.Ended);
         Assert.False(GameSaveManager.Exists("IN_GAME_SCORE"));
+        Assert.True(GameSaveManager.LastQuitTimeTicks > DateTime.UtcNow.AddMinutes(-1).Ticks);
 
         Menu();
         Assert.Equal("2,800", s.Label("numText", 0));

@@ -328,9 +328,10 @@ public class RunTests : GameTest
     public void J35_Pause_FreezesTime_ContinueCountsDown_PauseStopsCountdown()
     {
         StartRun();
-        Run("wait 1", "click btnPauseEventListener");
+        string o = Run("wait 1", "click btnPauseEventListener", "click btnLeftEventListener");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(M.uiController.pausePanel.activeSelf);
+        Assert.Contains("btnLeftEventListener is behind pausePanel", o);
         float life = Life, x = P.transform.position.x;
         Run("wait 2");
         Assert.Equal(life, Life);
