@@ -181,6 +181,14 @@ public class BootMenuTests : SavedGameTest
     }
 
     [Fact]
+    public void J07_NextAsFirstTap_ReachesTheStartedMenu()
+    {
+        Given(Returning);
+        Play("Menu", "click btn_next", "wait 1");
+        Assert.True(Visible("up_DASH"));
+    }
+
+    [Fact]
     public void J08_Escape_OnLeaderboard_AsksToQuit_YesQuits()
     {
         Given(Returning);
