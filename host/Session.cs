@@ -96,7 +96,7 @@ public class Session
         Transform cover = Cover();
         if (cover != null && !Under(go, cover))
         {
-            BasicPopup top = TopPopup();
+            BasicPopup top = cover.GetComponent<BasicPopup>();
             Log(name + " is behind " + (top != null ? "the popup " + top.GetPopupType() : cover.name));
             return;
         }
