@@ -16,6 +16,7 @@ public class AudioManager : MonoBehaviour
 	private AudioSource musicSource;
 	private bool playingMusic = false;
 	private int currentTrackID = 0;
+	private IEnumerator musicFade;
 	/// <summary>
 	/// Reads the static instance directly; using this before an AudioManager exists throws.
 	/// </summary>
@@ -200,8 +201,9 @@ public class AudioManager : MonoBehaviour
 
 	public void AddMusicSource()
 	{
-		// Stops any fade in progress so it cannot change the volume or clip of the new track.
-		this.StopAllCoroutines();
+		// Stops a fade in progress so it cannot change the volume or clip of the new track; the
+		// coroutines that free the sound effect slots keep running.
+		if (musicFade != null) this.StopCoroutine(musicFade);
 
 		if(musicSource == null)
 		{
@@ -233,7 +235,7 @@ public class AudioManager : MonoBehaviour
 			else
 			{
 				audioManager.playingMusic = true;
-				audioManager.StartCoroutine (audioManager.ChangeMusicSource(trackId, fadeTime));
+				audioManager.StartCoroutine (audioManager.musicFade = audioManager.ChangeMusicSource(trackId, fadeTime));
 			}
 		}
 	}

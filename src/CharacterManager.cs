@@ -253,8 +253,8 @@ public class CharacterManager : MonoBehaviour {
 				GameSaveManager.SaveHamsterLevel(id, hLv+1);
 				
 				FlurryManager.LogCharactersUpgraded(id, hLv+1);		
-				// hLv is the level before the upgrade, so this fires when "hs01" goes from 5 to 6.
-				if (hLv==5 && id=="hs01") {
+				// hLv is the level before the upgrade, so this fires when "hs01" goes from 4 to 5.
+				if (hLv+1==5 && id=="hs01") {
 					GamePrepareManager.Instance.TapjoyManager.CompletePPAJoeReachLv5();			
 
 				}

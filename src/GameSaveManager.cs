@@ -853,10 +853,9 @@ public class GameSaveManager {
 				{
 					for (int i = 0; i < keys.Length; i++)
 					{
-						// Values are written with float.ToString and read back with float.Parse,
-						// both using the current culture. The round trip holds only while that
-						// culture stays the same.
-						dict.Add(keys[i], float.Parse(vals[i]));
+						// Values are written and read in the invariant culture, so a decimal
+						// comma never splits a value.
+						dict.Add(keys[i], float.Parse(vals[i], System.Globalization.CultureInfo.InvariantCulture));
 					}
 					return dict;
 				}
@@ -876,12 +875,12 @@ public class GameSaveManager {
 				{
 					isFirst = false;
 					keySaved += pair.Key;
-					valSaved += pair.Value.ToString();
+					valSaved += pair.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else
 				{
 					keySaved += ("," + pair.Key);
-					valSaved += ("," + pair.Value.ToString());
+					valSaved += ("," + pair.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				}
 			}
 			Save(keySaved, IN_GAME_EXPM_KEY);
@@ -898,11 +897,11 @@ public class GameSaveManager {
 			{
 				string[] keys = Load<string>(IN_GAME_COINM_KEY).Split(',');
 				string[] vals = Load<string>(IN_GAME_COINM_VAL).Split(',');
-				if (keys.Length > 0 && keys.Length == vals.Length)
+				if (keys[0].Length > 0 && keys.Length == vals.Length)
 				{
 					for (int i = 0; i < keys.Length; i++)
 					{
-						dict.Add(keys[i], float.Parse(vals[i]));
+						dict.Add(keys[i], float.Parse(vals[i], System.Globalization.CultureInfo.InvariantCulture));
 					}
 					return dict;
 				}
@@ -921,12 +920,12 @@ public class GameSaveManager {
 				{
 					isFirst = false;
 					keySaved += pair.Key;
-					valSaved += pair.Value.ToString();
+					valSaved += pair.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else
 				{
 					keySaved += ("," + pair.Key);
-					valSaved += ("," + pair.Value.ToString());
+					valSaved += ("," + pair.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
 				}
 			}
 			Save(keySaved, IN_GAME_COINM_KEY);

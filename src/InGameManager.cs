@@ -798,14 +798,14 @@ public class InGameManager : MonoBehaviour
 			return;
 
 		currentKataEN += value;
-		// Energy is capped at the maximum. Kata mode starts only if no other transition is
-		// running. If a transition is running, the full bar stays full, but no later pickup
-		// restarts it; Update does not retry either.
+		// Energy is capped at the maximum. Kata mode starts only in normal mode with no other
+		// transition running. Otherwise the full bar stays full until a later pickup in normal
+		// mode starts it; Update does not retry.
 		if (currentKataEN >= gameStates.maxKataEN)
 		{
 			currentKataEN = gameStates.maxKataEN;
 
-			if (!inModeTransition)
+			if (!inModeTransition && gameMode == GameGlobal.GameMode.Normal)
 				StartKataMode();
 		}
 		uiController.UpdateKataTimerBar(currentKataEN / gameStates.maxKataEN, 0f);

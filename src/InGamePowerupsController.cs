@@ -98,11 +98,11 @@ public class InGamePowerupsController : MonoBehaviour {
 
 		Vector3 raindropPos = Vector3.zero;
 		
-		// Progress advances by frame time while the loop also waits one interval per pass, so the
-		// number of ticks is not exactly time/interval.
+		// Progress advances by one interval per pass, as the loop waits one interval per pass, so
+		// the shower makes time/interval ticks.
 		while(t<1.0)
 		{
-			t+= Time.deltaTime * rate;
+			t+= interval * rate;
 
 			for(int i = 0; i < intervalQty; i++)
 			{

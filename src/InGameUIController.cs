@@ -36,6 +36,7 @@ public class InGameUIController : MonoBehaviour {
 	public event GameDelegate.IntBoolDelegate OnUIButtonStateChange;
 	
 	GameDelegate.VoidDelegate fadeDelegate;
+	IEnumerator fade;
 
 	public UISprite[] timeDecors;
 	public int decorSpace;
@@ -303,7 +304,8 @@ public class InGameUIController : MonoBehaviour {
 		showItem = true;
 		go_item.SetActive (true);
 		float t = 0f;
-		while (t < time) 
+		// A tap in the frame that reaches the time limit still counts.
+		while (t < time || useItem) 
 		{
 			t += Time.deltaTime;
 			if (useItem) 
@@ -398,18 +400,17 @@ public class InGameUIController : MonoBehaviour {
 	
 	public void FadeIn(GameDelegate.VoidDelegate callback)
 	{
-		// Stopping by name does not stop fades started with the enumerator, so two fades can
-		// overlap.
-		StopCoroutine ("UpdateFade");
+		// A fade still running is stopped, so two fades never overlap.
+		if (fade != null) StopCoroutine (fade);
 		spFade.color = Color.black;
-		StartCoroutine (UpdateFade (1f, 0f, 0.5f, callback));
+		StartCoroutine (fade = UpdateFade (1f, 0f, 0.5f, callback));
 	}
 	
 	public void FadeOut(GameDelegate.VoidDelegate callback)
 	{
-		StopCoroutine ("UpdateFade");
+		if (fade != null) StopCoroutine (fade);
 		spFade.color = Color.clear;
-		StartCoroutine (UpdateFade (0f, 1f, 0.5f, callback));
+		StartCoroutine (fade = UpdateFade (0f, 1f, 0.5f, callback));
 	}
 	
 	IEnumerator UpdateFade(float startVal, float endVal, float time, GameDelegate.VoidDelegate fadeDelegate)

@@ -52,7 +52,7 @@ public class PlayerDataManager : MonoBehaviour {
 		int maxExp = GetRankStatsRow(playerRank)._EXP;
 		int levelUpCounter = 0;
 		// is this add make player level up or not
-		if(currentExp + expVal > maxExp)
+		if(currentExp + expVal > maxExp && IsPlayerRankDefined(playerRank+1))
 		{
 			// For example, 90 exp, adding 30, with a cap of 100 gives 20 carried over. If the next
 			// rank needs 50, the player moves up one rank and keeps 20.

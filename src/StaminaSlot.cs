@@ -27,6 +27,9 @@ public class StaminaSlot : MonoBehaviour
 	void OnDisable ()
 	{
 		EventDelegate.Remove (btn_add.onClick, OnClickAdd);
+		// A refill timer stops here; the next Setup starts it again from the saved time.
+		StopAllCoroutines ();
+		pendingAdd = false;
 	}
 	
 	public void Setup ()

@@ -58,6 +58,7 @@ public class TimeLifeBar : MonoBehaviour
 	
 	public void UpdateTime (float timeVal, float exTimeVal)
 	{
+		currentValue = timeVal;
 		cursorPos = cursorTrans.localPosition;
 		if (fillMode) {
 			valSp.fillAmount = timeVal;

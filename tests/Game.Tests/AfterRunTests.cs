@@ -172,13 +172,17 @@ public class AfterRunTests : LoggedGameTest
     [Fact]
     public void J40_Music_OptionStopsAndRestartsMusic()
     {
-        Menu("click btn_setting", "wait 1");
+        Menu("click btn_setting", "wait 2");
+        AudioObject firstSlot = AudioManager.PlayInGameSFX(0);
         Assert.True(MusicPlaying());
         Run("click opt_Music");
         Assert.False(MusicPlaying());
         Assert.False(GameSaveManager.GetGameSettingState(GameGlobal.SettingOption.Music));
         Run("click opt_Music");
         Assert.True(MusicPlaying());
+        // Restarting the music leaves the sound that was playing to free its slot.
+        Run("wait 2");
+        Assert.Same(firstSlot, AudioManager.PlayInGameSFX(0));
     }
 
     [Fact]
@@ -363,5 +367,14 @@ public class AfterRunTests : LoggedGameTest
         GameSaveManager.FirstPlayTimeTicks = DateTime.UtcNow.AddDays(-1).Ticks;
         string log = Menu("wait 1");
         Assert.Equal(3, log.Split("[Offers] ActionComplete").Length - 1);
+    }
+
+    [Fact]
+    public void J54_PayPerAction_JoeReachingLevel5Reported()
+    {
+        GameSaveManager.SaveHamsterLevel("hs01", 4);
+        string log = Menu("click btn_hamster", "wait 1", "click btn_lvup 0", "wait 1", "click btn_purchase", "wait 1");
+        Assert.Equal("5", Tag("HAMSTER_LEVEL_hs01"));
+        Assert.Contains("[Offers] ActionComplete YOUR_ACTION_ID_JOE_REACH_LV5", log);
     }
 }

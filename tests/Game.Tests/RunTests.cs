@@ -168,6 +168,16 @@ public class RunTests : GameTest
         Assert.True(M.currentTimeLife <= max);
     }
 
+    [Fact]
+    public void J28_Rain_ShowerLastsItsTime()
+    {
+        StartRun();
+        bool done = false;
+        M.pupsController.MakeItRain(2f, PowerUps.PowerUpsType.COIN, () => done = true);
+        Assert.False(Until(() => done, 1.8f));
+        Assert.True(Until(() => done, 1f));
+    }
+
     static int FirstId(PowerUps.PowerUpsType type)
     {
         foreach (int id in M.CurrentGameStates.inGamePowupsValueList.Keys)
@@ -224,6 +234,18 @@ public class RunTests : GameTest
         Assert.True(P.transform.position.y < 20f);
         Run("wait 1");
         Assert.True(Life < life);
+    }
+
+    [Fact]
+    public void J30_SkyBonus_FullKataBarWaitsForNormalMode()
+    {
+        StartRun();
+        Assert.True(Until(() => M.gameMode == GameGlobal.GameMode.Bonus && !M.inModeTransition, 20f));
+        M.AddKataEN(M.CurrentGameStates.maxKataEN);
+        Assert.False(M.inModeTransition);
+        Assert.True(Until(() => M.gameMode == GameGlobal.GameMode.Normal, 8f));
+        Assert.True(Until(() => !M.inModeTransition, 3f));
+        Assert.True(P.transform.position.y < 20f);
     }
 
     [Fact]
@@ -310,6 +332,22 @@ public class RunTests : GameTest
         Assert.Equal("StartLevel", s.Scene);
         Assert.True(P.transform.position.x > x);
         Assert.False(M.uiController.lb_gameEnd.enabled);
+    }
+
+    [Fact]
+    public void J34_Revive_TapInLastFrameOfPrompt_Revives()
+    {
+        SelectItem(ConsumablesType.RESURRECT, 1);
+        StartRun();
+        Assert.True(Until(() => ItemPrompt, 60f));
+        // The prompt's clock, as its coroutine counts it: the tap lands after the step that reaches 3 s.
+        int frames = 0;
+        for (float t = Session.Frame; t < 3f; t += Session.Frame) frames++;
+        for (int i = 0; i < frames; i++) s.Wait(Session.Frame);
+        Assert.True(ItemPrompt);
+        Run("click btnItemEventListener");
+        Assert.False(ItemPrompt);
+        Assert.Equal(GameGlobal.PlayerState.REVIVE, P.CurrentState);
     }
 
     [Fact]
