@@ -39,14 +39,14 @@ public class AccountBorad : UIBoard {
 	{
 		int tempCoin = GameSaveManager.CurrentCoins;
 		int tempGem = GameSaveManager.CurrentGems;
-		// Compares against the shown value but adds the gap to the target, so a count-up still
-		// running is extended rather than restarted.
-		if (tempCoin != coinNumber.CurrentNum) 
+		// Compares against and adds the gap to the target, so a count-up still running is
+		// extended rather than restarted, and one already heading to the total is left alone.
+		if (tempCoin != coinNumber.TargetNum) 
 		{
 			PlayAddCoinSFX();
 			coinNumber.Add (tempCoin-coinNumber.TargetNum);
 		}
-		if (tempGem != gemNumber.CurrentNum) 
+		if (tempGem != gemNumber.TargetNum) 
 		{
 			AudioManager.PlayInGameSFX(5);
 			gemNumber.Add (tempGem-gemNumber.TargetNum);

@@ -258,10 +258,9 @@ public class AdManager: MonoBehaviour {
 	// Called when an ad collapses back to its original form
 	void onAdCollapsedEvent(string empty)
 	{
-		// A collapsed banner counts as gone, so the next ShowBanner or reload requests a fresh
-		// one.
-		this.bannerReady = false;
-		this.bannerShowed = false;
+		// A collapsed banner counts as gone: it is destroyed, so the next ShowBanner or reload
+		// requests a fresh one without leaving the old one behind.
+		this.UnloadBannerAd();
 	}
 	
 	// Callback for when an ad has loaded for the first time

@@ -177,7 +177,8 @@ public class FBManager : MonoBehaviour
 
 	/// <summary>
 	/// On error it asks for publish_actions and retries once the permission is granted. If it is
-	/// denied, the callback is never called.
+	/// denied, the callback is never called; if it was already granted, the error has another
+	/// cause and the callback gets false.
 	/// </summary>
 	public static void UplaodScore(int score, GameDelegate.BoolDelegate callback)
 	{
@@ -189,10 +190,16 @@ public class FBManager : MonoBehaviour
 			FB.API("/me/scores", Facebook.HttpMethod.POST, delegate(FBResult result){
 				if(result.Error != null){
 					Debug.Log("UplaodScore Error:"+result.Error);
-					RerequestPermission("publish_actions",delegate(bool boolValue){
-						if(boolValue){
-							UplaodScore(score,callback);
+					CheckHavePermissions("publish_actions",delegate(bool granted){
+						if(granted){
+							callback(false);
+							return;
 						}
+						RerequestPermission("publish_actions",delegate(bool boolValue){
+							if(boolValue){
+								UplaodScore(score,callback);
+							}
+						});
 					});
 					return;
 				}

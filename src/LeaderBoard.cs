@@ -290,7 +290,7 @@ public class LeaderBoard : UIBoard {
 		}
 		else
 		{
-			lb_name.text = string.Format(Localization.Get(content.name), content.level);
+			lb_name.text = string.Format(Localization.Get(content.name), canbuy ? (object)content.level : Localization.Get("MAX"));
 			sp_icon.spriteName = content.icon;
 			sp_icon.MakePixelPerfect ();
 			lb_desc.text = Localization.Get(content.desc);

@@ -20,7 +20,9 @@ public class MenuButtonBorad : UIBoard {
 		btn_next.GetComponent<UIEventListener>().onPress += HandleOnPressNext;
 		btn_mission.GetComponent<UIEventListener>().onPress += HandleOnPressMission;
 		btn_back.GetComponent<UIEventListener>().onPress += HandleOnPressBack;
-		btn_next.icon.spriteName = Localization.Get(buttonSPName[3]);
+		btn_next.icon.spriteName = Localization.Get(buttonSPName[playMode ? 0 : 3]);
+		// A swap cut off by a disable runs again, so the icons and the pulse end in the current mode.
+		if (changing) { changing = false; ChangeMode(playMode); }
 	}
 
 	//On Disable ...
@@ -28,6 +30,7 @@ public class MenuButtonBorad : UIBoard {
 		btn_next.GetComponent<UIEventListener>().onPress -= HandleOnPressNext;
 		btn_mission.GetComponent<UIEventListener>().onPress -= HandleOnPressMission;
 		btn_back.GetComponent<UIEventListener>().onPress -= HandleOnPressBack;
+		StopAllCoroutines();
 	}
 
 	//button ID

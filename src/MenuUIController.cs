@@ -711,7 +711,11 @@ public class MenuUIController : MonoBehaviour
                 {
                     board_upgrade.ShowBoard(null);
                 });
-                board_leader.ShowUpgradesContent(upgradesList[currentSelectIdx], GamePrepareManager.Instance.PowerupsManager.IsUpgradesDefined(upgradesList[currentSelectIdx].type, upgradesList[currentSelectIdx].level + 1));
+                // The info panel shows the item still selected, an upgrade or a consumable.
+                if (selectConsumables)
+                    board_leader.ShowConsumablesContent(consumablesList[currentSelectIdx], true);
+                else
+                    board_leader.ShowUpgradesContent(upgradesList[currentSelectIdx], GamePrepareManager.Instance.PowerupsManager.IsUpgradesDefined(upgradesList[currentSelectIdx].type, upgradesList[currentSelectIdx].level + 1));
 
                 break;
 

@@ -18,13 +18,12 @@ public class PackageTableCell : UIPopupTableCell {
 	{
 		base.SetupCell(idx);
 
-		// When a package has both coins and gems, the gem amount replaces the coin text, because
-		// it is written second.
+		// When a package has both coins and gems, the gem amount follows the coin text.
 		if (data._COINQTY > 0) {
 			lb_qty.text = data._COINQTY.ToString ("N0") + " ";
 		}
 		if (data._GEMQTY > 0) {
-			lb_qty.text = data._GEMQTY.ToString ("N0");
+			lb_qty.text = (data._COINQTY > 0 ? lb_qty.text : "") + data._GEMQTY.ToString ("N0");
 		}
 		// The price is always shown with a dollar prefix and two decimals.
 		lb_price.text = "$" + data._PRICE.ToString("N");

@@ -69,7 +69,8 @@ public class PulsateNumber : MonoBehaviour
 		float t = 0;
 		// addTime is clamped to 0.1 s so rate stays at most 10 per second.
 		float rate = 1 / addTime;
-		while (t < 1) {
+		// A target changed after the last step is still reached before the count finishes.
+		while (t < 1 || currentNum != targetNum) {
 			t += Time.deltaTime * rate;
 			// Lerp from the moving current value eases out and always reaches the target when t
 			// hits 1.

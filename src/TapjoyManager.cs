@@ -73,7 +73,7 @@ public class TapjoyManager : MonoBehaviour, ITapjoyEvent {
 		// Send pause signal to Tapjoy.
 		if (!shouldTransition) {
 			// While an offerwall, video or event was opened by this class, pause signals are not
-			// sent; shouldTransition is never set back to false here.
+			// sent; the resume back from it ends the transition.
 			if (pause) {
                     TapjoyPlugin.AppPause ();
 			} else {
@@ -81,6 +81,8 @@ public class TapjoyManager : MonoBehaviour, ITapjoyEvent {
                     // Points earned in another app surface when the game resumes.
                     TapjoyPlugin.GetTapPoints ();
 			}
+		} else if (!pause) {
+			shouldTransition = false;
 		}
 	}
 	

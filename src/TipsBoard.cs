@@ -49,10 +49,12 @@ public class TipsBoard : MonoBehaviour
 			tipsContainer [currentTutorialIdx].SetActive (false);
 			currentTutorialIdx = 0;
 			gameObject.SetActive (false);
-			// The callback is cleared after use so it fires only once per ShowMenuTips.
+			// The callback is cleared before use so it fires only once per ShowMenuTips, and a
+			// callback that shows the tips again keeps its new one.
 			if(showTipsEnd!=null){
-				showTipsEnd();
+				GameDelegate.VoidDelegate end = showTipsEnd;
 				showTipsEnd = null;
+				end();
 			}
 		}
 	}

@@ -29,8 +29,7 @@ namespace GamePopup
 
         /// <summary>
         /// Press down only plays the close sound; release reports the second button as EventTrigged
-        /// with value 2, so callers can tell it from OK (1). Unlike OnPressOK, callback is not
-        /// null-checked here.
+        /// with value 2, so callers can tell it from OK (1).
         /// </summary>
         protected virtual void OnPressNO(GameObject go, bool state)
         {
@@ -39,7 +38,7 @@ namespace GamePopup
                 //play btn sound
                 AudioManager.PlayInGameSFX(SFX_NAME.Close_Btn);
             }
-            else
+            else if (callback != null)
             {
                 callback(id, PopupState.EventTrigged, 2);
             }

@@ -171,8 +171,8 @@ namespace GamePopup
 		public int PopLoading (string msg)
 		{
 			Hashtable popupData = new Hashtable ();
-			// The msg argument is not put into the data, so the Basic popup shows no text.
 			popupData.Add (POPUP_KEY.TYPE, PopupType.Basic);
+			popupData.Add (POPUP_KEY.MSG, msg);
 
 			return PopImmediate (popupData);
 		}

@@ -89,10 +89,9 @@ namespace GamePopup
 			}
 			if (pPopupData.ContainsKey(POPUP_KEY.PPL_UNLOCK)) {
 				string[] iconSpNames = (string[])pPopupData[POPUP_KEY.PPL_UNLOCK];
-				numOfPpl = iconSpNames.Length;
+				numOfPpl = Mathf.Min(iconSpNames.Length, pplIcons.Length);
 				// Every icon starts hidden, and the animation reveals the first numOfPpl of them.
-				// If more names arrive than there are icons, the reveal loop goes past the end of
-				// the icon array.
+				// Names past the number of icons are not shown.
 				for (int i = 0; i < pplIcons.Length; ++i) {
 					if (i < iconSpNames.Length)
 						pplIcons [i].spriteName = GamePrepareManager.Instance.CollectionManager.GetPeopleStatsRow(iconSpNames [i])._SKIN+"_icon";

@@ -86,6 +86,14 @@ public class EconomyTests : LoggedGameTest
     }
 
     [Fact]
+    public void J10_Consumable_StaysShownAfterBackAndNext()
+    {
+        Menu("click btn_next", "wait 1", "click cons_ADDLIFE", "click btn_back", "wait 1", "click btn_next", "wait 1");
+        Assert.Equal("Extra Life", s.Label("lb_name"));
+        Assert.Null(s.Find("btn_buy"));
+    }
+
+    [Fact]
     public void J10_Consumable_StockIsUsedFreeAndShortCoinsKeepItOff()
     {
         GameSaveManager.SaveConsumablesQty(ConsumablesType.PUPSEX, 2);
