@@ -62,9 +62,9 @@ public class AccountBorad : UIBoard {
 		StartCoroutine (IEnumeratorPlayAddCoinSFX (10, 0.03f));
 	}
 	
-	IEnumerator IEnumeratorPlayAddCoinSFX(int time, float interval)
+	IEnumerator IEnumeratorPlayAddCoinSFX(int count, float interval)
 	{
-		for (int i=0; i<time; ++i) 
+		for (int i=0; i<count; ++i) 
 		{
 			AudioManager.PlayInGameSFX(5);
 			yield return new WaitForSeconds (interval);

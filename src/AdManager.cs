@@ -20,8 +20,8 @@ public class AdManager: MonoBehaviour {
 
 	public float bannerReloadInterval = 10f;
 	
-	string _mopobBannerAdUnitId = "YOUR_MOPUB_BANNER_AD_UNIT_ID";
-	string _mopobInterstitialAdUnitId = "YOUR_MOPUB_INTERSTITIAL_AD_UNIT_ID";
+	string _mopubBannerAdUnitId = "YOUR_MOPUB_BANNER_AD_UNIT_ID";
+	string _mopubInterstitialAdUnitId = "YOUR_MOPUB_INTERSTITIAL_AD_UNIT_ID";
 	string _chartboostAppID = "YOUR_CHARTBOOST_APP_ID";
 	string _chartboostSignature = "YOUR_CHARTBOOST_APP_SIGNATURE";
 
@@ -394,7 +394,7 @@ public class AdManager: MonoBehaviour {
 		// Guards against duplicate banner requests while one is pending or already loaded.
 		if(!this.bannerRequested && !this.bannerReady)
 		{
-			MoPubAndroid.createBanner(_mopobBannerAdUnitId, MoPubAdPlacement.BottomCenter);
+			MoPubAndroid.createBanner(_mopubBannerAdUnitId, MoPubAdPlacement.BottomCenter);
 			this.bannerRequested = true;
 		}
 

@@ -106,7 +106,7 @@ public class AudioManager : MonoBehaviour
 		// Fixed pool of 20 sources; a twenty-first overlapping sound takes over slot 0.
 		audioObject = new AudioObject[20];
 
-		for(int size = 0; size < audioObject.Length; size++)
+		for(int i = 0; i < audioObject.Length; i++)
 		{
 			GameObject audioSourceInstance = new GameObject();
 			audioSourceInstance.name = "AudioSource";
@@ -118,7 +118,7 @@ public class AudioManager : MonoBehaviour
 			Transform _thisT = audioSourceInstance.transform;
 			_thisT.parent = thisObj.transform;
 			
-			audioObject[size] = new AudioObject (audioSource, _thisT);
+			audioObject[i] = new AudioObject (audioSource, _thisT);
       	}
 
 		// SFX volume goes through the global listener volume; the music source ignores it, so the
@@ -145,11 +145,11 @@ public class AudioManager : MonoBehaviour
 	}
 
 	//Ability to play BGM
-	public static void PlayMuisc() {
-				PlayMuisc(0);
+	public static void PlayMusic() {
+				PlayMusic(0);
 		}
 
-	public static void PlayMuisc(int trackId) {
+	public static void PlayMusic(int trackId) {
 
 		// Has no effect while music is already playing; use ChangeBGM to switch tracks.
 		if (!audioManager.playingMusic) {
@@ -161,7 +161,7 @@ public class AudioManager : MonoBehaviour
 		}
 	}
 
-	public static void StopMuisc()
+	public static void StopMusic()
 	{
 		if (audioManager.playingMusic) 
 		{
@@ -230,7 +230,7 @@ public class AudioManager : MonoBehaviour
 		{
 			if(!audioManager.playingMusic || audioManager.musicSource == null)
 			{
-				PlayMuisc(trackId);
+				PlayMusic(trackId);
 			}
 			else
 			{

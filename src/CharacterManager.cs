@@ -246,9 +246,9 @@ public class CharacterManager : MonoBehaviour {
 			string currLvID = GetHamsterLevelID(id, hLv);
 			// The upgrade cost is read from the current level's row, e.g. going from level 2 to 3
 			// charges the _COST of "hs01_02".
-			GoogleFu.HamsterStatsRow _nextLevelRow = GamePrepareManager.Instance.CharacterManager.hamsterStats.GetRow(currLvID);
+			GoogleFu.HamsterStatsRow _currLevelRow = GamePrepareManager.Instance.CharacterManager.hamsterStats.GetRow(currLvID);
 
-			if(GamePrepareManager.Instance.ChangeCurrency(GameCurrency.COIN, -_nextLevelRow._COST))
+			if(GamePrepareManager.Instance.ChangeCurrency(GameCurrency.COIN, -_currLevelRow._COST))
 			{
 				GameSaveManager.SaveHamsterLevel(id, hLv+1);
 				
@@ -262,7 +262,7 @@ public class CharacterManager : MonoBehaviour {
 			}
 			else
 			{
-				GamePrepareManager.Instance.PopupController.PopNotEnoughCurrency(GameCurrency.COIN, _nextLevelRow._COST);
+				GamePrepareManager.Instance.PopupController.PopNotEnoughCurrency(GameCurrency.COIN, _currLevelRow._COST);
 				
 				return false;
 			}
@@ -482,9 +482,9 @@ public class CharacterManager : MonoBehaviour {
 			//use current lv to build id			
 			string currLvID = GetSideKickLevelID(id, hLv);
 			// The cost comes from the current level's row, as for hamsters.
-			GoogleFu.SideKickStatsRow _nextLevelRow = GamePrepareManager.Instance.CharacterManager.sidekickStats.GetRow(currLvID);
+			GoogleFu.SideKickStatsRow _currLevelRow = GamePrepareManager.Instance.CharacterManager.sidekickStats.GetRow(currLvID);
 			
-			if(GamePrepareManager.Instance.ChangeCurrency(GameCurrency.COIN, -_nextLevelRow._COST))
+			if(GamePrepareManager.Instance.ChangeCurrency(GameCurrency.COIN, -_currLevelRow._COST))
 			{
 				GameSaveManager.SaveSideKickLevel(id, hLv+1);
 				
@@ -494,7 +494,7 @@ public class CharacterManager : MonoBehaviour {
 			}
 			else
 			{
-				GamePrepareManager.Instance.PopupController.PopNotEnoughCurrency(GameCurrency.COIN, _nextLevelRow._COST);
+				GamePrepareManager.Instance.PopupController.PopNotEnoughCurrency(GameCurrency.COIN, _currLevelRow._COST);
 				
 				return false;
 			}

@@ -162,7 +162,7 @@ public class FBManager : MonoBehaviour
 	}
 
 	//發佈新的分數記錄: 每个玩家都可以多次发布属于自己的新分数记录，只保存最高的分数 
-	public static void UplaodScore(int score)
+	public static void UploadScore(int score)
 	{
 		if (IsLoggedIn()) {
 			Dictionary<string, string> scoreObj = new Dictionary<string, string> ();
@@ -180,16 +180,16 @@ public class FBManager : MonoBehaviour
 	/// denied, the callback is never called; if it was already granted, the error has another
 	/// cause and the callback gets false.
 	/// </summary>
-	public static void UplaodScore(int score, GameDelegate.BoolDelegate callback)
+	public static void UploadScore(int score, GameDelegate.BoolDelegate callback)
 	{
-		Debug.Log("UplaodScore: score");
+		Debug.Log("UploadScore: score");
 		if (IsLoggedIn())
 		{
 			Dictionary<string,string> scoreObj = new Dictionary<string, string>();
 			scoreObj.Add("score",score.ToString());
 			FB.API("/me/scores", Facebook.HttpMethod.POST, delegate(FBResult result){
 				if(result.Error != null){
-					Debug.Log("UplaodScore Error:"+result.Error);
+					Debug.Log("UploadScore Error:"+result.Error);
 					CheckHavePermissions("publish_actions",delegate(bool granted){
 						if(granted){
 							callback(false);
@@ -197,7 +197,7 @@ public class FBManager : MonoBehaviour
 						}
 						RerequestPermission("publish_actions",delegate(bool boolValue){
 							if(boolValue){
-								UplaodScore(score,callback);
+								UploadScore(score,callback);
 							}
 						});
 					});
@@ -247,21 +247,21 @@ public class FBManager : MonoBehaviour
 				return;
 			}
 			int currentGameScore = GameSaveManager.HighestGameScoreWeekly;
-			bool bNeedToUplaoded = false;
-			// Sets bNeedToUplaoded when the saved weekly high beats the player's posted score, so
+			bool bNeedToUpload = false;
+			// Sets bNeedToUpload when the saved weekly high beats the player's posted score, so
 			// the higher local score gets posted afterwards.
-			List<object> fandscoreList = GetScoreFromFBResult(result.Text, currentGameScore, out bNeedToUplaoded);
-			callback(true, fandscoreList);
-			if(bNeedToUplaoded)
-				UplaodScore(currentGameScore);
+			List<object> scoreList = GetScoreFromFBResult(result.Text, currentGameScore, out bNeedToUpload);
+			callback(true, scoreList);
+			if(bNeedToUpload)
+				UploadScore(currentGameScore);
 		});
 	}
 	
-	private static List<object> GetScoreFromFBResult(string result, int playerHighScore, out bool needUpdataScore){
+	private static List<object> GetScoreFromFBResult(string result, int playerHighScore, out bool needUpdateScore){
 		List<object> scorelist = new List<object>();
 		
 		List<object> listResult = FBUtil.DeserializeScores(result);
-		needUpdataScore = false;
+		needUpdateScore = false;
 		foreach(object score in listResult)
 		{
 			var scoreInfo = (Dictionary<string, object>) score;
@@ -272,7 +272,7 @@ public class FBManager : MonoBehaviour
 				int fbPlayerScore = getScoreFromEntry(scoreInfo);
 				if(fbPlayerScore < playerHighScore){
 					fbPlayerScore = playerHighScore;
-					needUpdataScore = true;
+					needUpdateScore = true;
 				}
 				// The player's entry shows the higher of the two scores before sorting, so the
 				// list matches what gets uploaded.

@@ -91,8 +91,8 @@ public static class GameGlobal {
 	/// <summary>
 	/// Used as a numeric format pattern, so level asset names are padded to four digits.
 	/// </summary>
-	public static string LEVEL_ASSET_NAME_FORMAL = "0000";
-	public static string LEVEL_ASSET_FILE_FORMAL = ".asset";
+	public static string LEVEL_ASSET_NAME_FORMAT = "0000";
+	public static string LEVEL_ASSET_FILE_FORMAT = ".asset";
 	public static string LEVEL_EDIT_FOLDER_PATH = "Assets/GameData/Level/";
 	public static string LEVEL_FOLDER_PATH = "LevelData/";
 

@@ -183,11 +183,11 @@ public class GamePrepareManager : MonoBehaviour
     {
         if (GameSaveManager.GetGameSettingState(GameGlobal.SettingOption.Music))
         {
-            AudioManager.PlayMuisc();
+            AudioManager.PlayMusic();
         }
         else
         {
-            AudioManager.StopMuisc();
+            AudioManager.StopMusic();
         }
         AudioManager.PlaySFX = GameSaveManager.GetGameSettingState(GameGlobal.SettingOption.SFX);
     }
@@ -279,7 +279,7 @@ public class GamePrepareManager : MonoBehaviour
                     if (score > Mathf.Max(intValue, GameSaveManager.HighestGameScoreWeekly))
                     {
                         GameSaveManager.HighestGameScoreWeekly = score;
-                        FBManager.UplaodScore(score, new GameDelegate.BoolDelegate(delegate(bool boolValue)
+                        FBManager.UploadScore(score, new GameDelegate.BoolDelegate(delegate(bool boolValue)
                         {
                             MenuUIController.SetupLeaderBoardScore();
                         }));

@@ -118,7 +118,7 @@ public class GameSaveManager {
 		}
 	}
 
-	public	static bool	PlayeFromOption
+	public	static bool	PlayedFromOption
 	{
 		get
 		{
@@ -623,13 +623,13 @@ public class GameSaveManager {
 		return HAMSTER_LEVEL + "_" + id;
 	}
 
-	public	static	bool	SaveHamsterLevel(string id, int qty)
+	public	static	bool	SaveHamsterLevel(string id, int level)
 	{
 		string saveID = GetHamsterLevelSaveID(id);
 		
 		bool	exist = Exists(saveID);
 		
-		Save(qty, saveID);
+		Save(level, saveID);
 
 		return exist;
 	}
@@ -641,13 +641,13 @@ public class GameSaveManager {
 	public	static	int		GetHamsterLevel(string id)
 	{
 		int
-		qty = -1;
+		level = -1;
 		
 		string saveID = GetHamsterLevelSaveID(id);
 		
-		if (Exists(saveID)) qty = Load<int>(saveID);
+		if (Exists(saveID)) level = Load<int>(saveID);
 
-		return qty;
+		return level;
 	}
 
 	public	static int	SelectedSideKickIDX
@@ -668,13 +668,13 @@ public class GameSaveManager {
 		return SIDEKICK_LEVEL + "_" + id;
 	}
 
-	public	static	bool	SaveSideKickLevel(string id, int qty)
+	public	static	bool	SaveSideKickLevel(string id, int level)
 	{
 		string saveID = GetSideKickLevelSaveID(id);
 		
 		bool	exist = Exists(saveID);
 		
-		Save(qty, saveID);
+		Save(level, saveID);
 
 		return exist;
 	}
@@ -682,13 +682,13 @@ public class GameSaveManager {
 	public	static	int		GetSideKickLevel(string id)
 	{
 		int
-		qty = -1;
+		level = -1;
 		
 		string saveID = GetSideKickLevelSaveID(id);
 		
-		if (Exists(saveID)) qty = Load<int>(saveID);
+		if (Exists(saveID)) level = Load<int>(saveID);
 
-		return qty;
+		return level;
 	}
 
 	/// <summary>
@@ -1075,7 +1075,7 @@ public class GameSaveManager {
 	/// Flips the option's bit and returns its new state. For example, a cleared bit becomes set and
 	/// the method returns true.
 	/// </summary>
-	public	static	bool	SwitchameSettingState(GameGlobal.SettingOption option)
+	public	static	bool	SwitchGameSettingState(GameGlobal.SettingOption option)
 	{
 		int
 		setStates = 0xe3;

@@ -23,7 +23,7 @@ public class GameTimeManager : MonoBehaviour
     {
         // Each getter stores the current time when nothing is saved yet, so the first launch
         // counts as both first play and last start.
-        dt_FristPlayTime = new DateTime(GetFristPlayTimeTicks());
+        dt_FristPlayTime = new DateTime(GetFirstPlayTimeTicks());
         dt_lastStartTime = new DateTime(GetLastStartTimeTicks());
         dt_lastQuitTime = new DateTime(GetLastQuitTimeTicks());
         playDay = CountPlayDay();
@@ -58,13 +58,13 @@ public class GameTimeManager : MonoBehaviour
     {
         // Both times are turned into local time before subtracting; ts.Days drops the partial day,
         // so 1 day 23 hours gives 1.
-        TimeSpan ts = DateTime.UtcNow.ToLocalTime() - new DateTime(GetFristPlayTimeTicks()).ToLocalTime();
+        TimeSpan ts = DateTime.UtcNow.ToLocalTime() - new DateTime(GetFirstPlayTimeTicks()).ToLocalTime();
 
         return ts.Days;
     }
 
     #region Device ticks
-    static public long GetFristPlayTimeTicks()
+    static public long GetFirstPlayTimeTicks()
     {
         long value = GameSaveManager.FirstPlayTimeTicks;
         if (value == 0)

@@ -252,7 +252,7 @@ public class InGameManager : MonoBehaviour
 		AudioManager.PlaySFX = gameStates.playSFX;
 		if (gameStates.playBGM)
 		{
-			AudioManager.PlayMuisc(UnityEngine.Random.Range(0, 3));
+			AudioManager.PlayMusic(UnityEngine.Random.Range(0, 3));
 		}
 		
 		missionRecorder.StartRecorderMission(gameStates.currentMission);

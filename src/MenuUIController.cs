@@ -51,13 +51,13 @@ public class MenuUIController : MonoBehaviour
     private void OnEnable()
     {
         board_btn.OnClickButton += HandleOnClickButtonInButtonBorad;
-        board_leader.OnClickButton += HandleOnClickButtonInLeaderBorad;
+        board_leader.OnClickButton += HandleOnClickButtonInLeaderBoard;
     }
 
     private void OnDisable()
     {
         board_btn.OnClickButton -= HandleOnClickButtonInButtonBorad;
-        board_leader.OnClickButton -= HandleOnClickButtonInLeaderBorad;
+        board_leader.OnClickButton -= HandleOnClickButtonInLeaderBoard;
     }
 
     private void Update()
@@ -179,16 +179,16 @@ public class MenuUIController : MonoBehaviour
     /// </summary>
     void CheckConsumables(GameDelegate.BoolDelegate callback)
     {
-        List<ConsumablesType> conTyleList = new List<ConsumablesType>();
+        List<ConsumablesType> consTypeList = new List<ConsumablesType>();
         string iconStr = string.Empty;
-        int totalCons = 0;
+        int totalCost = 0;
         foreach (var cons in consumablesList)
         {
             // A consumable needs buying when it is selected but its stock is below 1. Its cost is
             // added to a single total that is charged all at once.
             if (GameSaveManager.GetConsumablesState(cons.type) && GameSaveManager.GetConsumablesQty(cons.type) < 1)
             {
-                if (conTyleList.Count == 0)
+                if (consTypeList.Count == 0)
                 {
                     // The icon list is comma separated with no leading comma, for example "a,b,c"
                     // for three items.
@@ -198,11 +198,11 @@ public class MenuUIController : MonoBehaviour
                 {
                     iconStr += ("," + cons.icon);
                 }
-                conTyleList.Add(cons.type);
-                totalCons += cons.cost;
+                consTypeList.Add(cons.type);
+                totalCost += cons.cost;
             }
         }
-        if (conTyleList.Count == 0)
+        if (consTypeList.Count == 0)
         {
             callback(true);
         }
@@ -223,17 +223,17 @@ public class MenuUIController : MonoBehaviour
                     // The popup may stay open for some time, so coins are read when the player
                     // confirms, not when it was built. If coins are short, nothing is bought and
                     // the callback reports false.
-                    if (coin < totalCons)
+                    if (coin < totalCost)
                     {
-                        GamePrepareManager.Instance.PopupController.PopNotEnoughCurrency(GameCurrency.COIN, totalCons);
+                        GamePrepareManager.Instance.PopupController.PopNotEnoughCurrency(GameCurrency.COIN, totalCost);
                         callback(false);
                     }
                     else
                     {
                         // Each item is bought through PowerupsManager with no check of its result,
                         // while the full total is taken from the coins.
-                        BuyConsumables(conTyleList);
-                        coin -= totalCons;
+                        BuyConsumables(consTypeList);
+                        coin -= totalCost;
                         GameSaveManager.CurrentCoins = coin;
                         GamePrepareManager.Instance.MenuUIController.UpdateAccountBorad();
                         callback(true);
@@ -247,9 +247,9 @@ public class MenuUIController : MonoBehaviour
         }
     }
 
-    void BuyConsumables(List<ConsumablesType> conTyleList)
+    void BuyConsumables(List<ConsumablesType> consTypeList)
     {
-        foreach (var type in conTyleList)
+        foreach (var type in consTypeList)
         {
             GamePrepareManager.Instance.PowerupsManager.PurchaseConsumables(type);
         }
@@ -322,11 +322,11 @@ public class MenuUIController : MonoBehaviour
                 case GameGlobal.SettingOption.Music:
                     if (GameSaveManager.GetGameSettingState(GameGlobal.SettingOption.Music))
                     {
-                        AudioManager.PlayMuisc();
+                        AudioManager.PlayMusic();
                     }
                     else
                     {
-                        AudioManager.StopMuisc();
+                        AudioManager.StopMusic();
                     }
                     break;
                 case GameGlobal.SettingOption.SFX:
@@ -359,7 +359,7 @@ public class MenuUIController : MonoBehaviour
                     {
                         if (ps == GamePopup.PopupState.EventTrigged)
                         {
-                            GameSaveManager.PlayeFromOption = true;
+                            GameSaveManager.PlayedFromOption = true;
                             Application.LoadLevel("Opening");
                         }
                     });
@@ -394,7 +394,7 @@ public class MenuUIController : MonoBehaviour
         }
     }
 
-    private void HandleOnClickButtonInLeaderBorad(int intValue)
+    private void HandleOnClickButtonInLeaderBoard(int intValue)
     {
         switch ((LeaderBoard.ButtonID)intValue)
         {
@@ -831,9 +831,9 @@ public class MenuUIController : MonoBehaviour
     void HandleOnClickConsumablesBtn(int intValue)
     {
         AudioManager.PlayInGameSFX(0);
-        var isSlected = GameSaveManager.GetConsumablesState((ConsumablesType)intValue);
+        var isSelected = GameSaveManager.GetConsumablesState((ConsumablesType)intValue);
         var currQty = GameSaveManager.GetConsumablesQty((ConsumablesType)intValue);
-        if (isSlected)
+        if (isSelected)
         {
             // 退還臨時購買
             if (tempPayedConsum.Contains((ConsumablesType)intValue))
@@ -849,7 +849,7 @@ public class MenuUIController : MonoBehaviour
                 board_upgrade.UpdateConsumablesButton(consumablesList[intValue], intValue);
             }
             // A deselect always ends with the item unselected, refunded or not.
-            isSlected = false;
+            isSelected = false;
         }
         else
         {
@@ -857,7 +857,7 @@ public class MenuUIController : MonoBehaviour
             if (currQty > 0)
             {
                 GameSaveManager.SetConsumablesState((ConsumablesType)intValue, true);
-                isSlected = true;
+                isSelected = true;
             }
             else if (GameSaveManager.CurrentCoins < consumablesList[intValue].cost)
             {
@@ -869,17 +869,17 @@ public class MenuUIController : MonoBehaviour
                 {
                     GameSaveManager.CurrentCoins -= consumablesList[intValue].cost;
                     tempPayedConsum.Add(consumablesList[intValue].type);
-                    isSlected = true;
+                    isSelected = true;
                     UpdateAccountBorad();
                     consumablesList[intValue] = GamePrepareManager.Instance.PowerupsManager.GetConsumables(consumablesList[intValue].type);
                     board_upgrade.UpdateConsumablesButton(consumablesList[intValue], intValue);
                 }
             }
         }
-        // If the player is short of coins, isSlected stays false, so the item is shown and saved
+        // If the player is short of coins, isSelected stays false, so the item is shown and saved
         // as unselected.
-        board_upgrade.UpdateConsumablesButtonState(intValue, isSlected);
-        GameSaveManager.SetConsumablesState((ConsumablesType)intValue, isSlected);
+        board_upgrade.UpdateConsumablesButtonState(intValue, isSelected);
+        GameSaveManager.SetConsumablesState((ConsumablesType)intValue, isSelected);
 
         currentSelectIdx = intValue;
         selectUpgrades = false;

@@ -64,10 +64,10 @@ public class MissionManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reuses the saved reward type unless none is saved (negative) or reramdon is set, so the
+	/// Reuses the saved reward type unless none is saved (negative) or rerandom is set, so the
 	/// reward stays the same across sessions for the same mission.
 	/// </summary>
-	public MissionReward GetMissionReward(GoogleFu.MissionStatsRow statsRow, bool reramdon)
+	public MissionReward GetMissionReward(GoogleFu.MissionStatsRow statsRow, bool rerandom)
 	{
 		MissionRewardType type;
 		int value = 0;
@@ -76,7 +76,7 @@ public class MissionManager : MonoBehaviour {
 		GoogleFu.MissionRewardStatsRow reward = rewardStats.GetRow(rewardID);
 		
 		int cachedRewardType = GameSaveManager.CurrentRewardType;
-		if(cachedRewardType < 0 || reramdon)
+		if(cachedRewardType < 0 || rerandom)
 		{
 			int[] rates = {reward._COINSRATE, reward._GEMSRATE, reward._COUPONSRATE};
 			// The rate order coins, gems, coupons must match the MissionRewardType values.

@@ -98,7 +98,7 @@ public class PeopleManager : MonoBehaviour
 
 		People p = peoplePool.Spawn(charPrefab.cachedTransform, peopleHolder).GetComponent<People>();
 		p.collectFlagIdx = rateIdx;
-		p.OnCatched = HandleOnCatchePeople;
+		p.OnCatched = HandleOnCatchPeople;
 		p.OnRemove = HandleOnRemovePeople;
 		p.cachedTransform.position = startPoint;
 		p.InitCharacter(peopleData);
@@ -113,7 +113,7 @@ public class PeopleManager : MonoBehaviour
 		}
 	}
 
-	void HandleOnCatchePeople(People target)
+	void HandleOnCatchPeople(People target)
 	{
 		//first time catch people
 		if(!GameStateManager.Instance.CurrentStates.peopleCollectFlags[target.collectFlagIdx] && !unlockPeople.Contains(target.peopleData._ID))

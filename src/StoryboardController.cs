@@ -55,10 +55,10 @@ public class StoryboardController : MonoBehaviour
     {  
         // Saved before leaving, so the next run allows skipping.
         GameSaveManager.PlayedOpening = true;
-        if (GameSaveManager.PlayeFromOption)
+        if (GameSaveManager.PlayedFromOption)
         {
             // The flag is cleared so a later normal start goes to Title.
-            GameSaveManager.PlayeFromOption = false;
+            GameSaveManager.PlayedFromOption = false;
             Application.LoadLevel("Menu"); // Load Directly after Option
         }
         else

@@ -13,7 +13,7 @@ public class TapjoyManager : MonoBehaviour, ITapjoyEvent {
 	private bool viewIsShowing;  // Set boolean when content view (banner ad, offerwall) has appeared or disappeared.
 	private bool directPlayContent;
 	private bool shouldTransition;
-	private TapjoyEvent diectPlayEvent;
+	private TapjoyEvent directPlayEvent;
 	private TapjoyEvent sampleEvent;
 
 	private string tapjoyAppId = "YOUR_TAPJOY_APP_ID";
@@ -113,10 +113,10 @@ public class TapjoyManager : MonoBehaviour, ITapjoyEvent {
     public void HandleTapjoyConnectSuccess ()
     {
         // Create a TapjoyEvent object for your direct play event, start preloading.
-        diectPlayEvent = new TapjoyEvent ("video_unit", this);
+        directPlayEvent = new TapjoyEvent ("video_unit", this);
         // Preload begins only after a successful connect, as the plugin needs a session.
-        diectPlayEvent.EnablePreload (true);
-        diectPlayEvent.Send ();
+        directPlayEvent.EnablePreload (true);
+        directPlayEvent.Send ();
     }
 
 	public void HandleTapjoyConnectFailed (){
@@ -221,7 +221,7 @@ public class TapjoyManager : MonoBehaviour, ITapjoyEvent {
 	 ******/
 	public void SendEventSucceeded(TapjoyEvent tapjoyEvent, bool contentIsAvailable) {
 		// Save whether content is available in your application
-		if(tapjoyEvent.GetName() == diectPlayEvent.GetName()){
+		if(tapjoyEvent.GetName() == directPlayEvent.GetName()){
 			directPlayContent = contentIsAvailable;
 		}
 	}
@@ -238,11 +238,11 @@ public class TapjoyManager : MonoBehaviour, ITapjoyEvent {
 	// Preload direct play for your next event.
 	public void ContentDidDisappear(TapjoyEvent tapjoyEvent){
 		// Create a TapjoyEvent object for your direct play event, start preloading.
-		if(tapjoyEvent.GetName() == diectPlayEvent.GetName()){
+		if(tapjoyEvent.GetName() == directPlayEvent.GetName()){
 			// A played event is consumed, so a fresh one is built and preloaded for the next view.
-			diectPlayEvent = new TapjoyEvent ("video_unit", this);
-			diectPlayEvent.EnablePreload(true);
-			diectPlayEvent.Send();
+			directPlayEvent = new TapjoyEvent ("video_unit", this);
+			directPlayEvent.EnablePreload(true);
+			directPlayEvent.Send();
 			tapPointsLabel = "Loading next direct play event.";
 		}
 	}
@@ -301,10 +301,10 @@ public class TapjoyManager : MonoBehaviour, ITapjoyEvent {
 			
 			// Check if content is ready to show.
 			// If true, show it immediately.
-			if(diectPlayEvent.IsContentReady()){
+			if(directPlayEvent.IsContentReady()){
 				shouldTransition = true;
 				// Play content.
-				diectPlayEvent.Show();
+				directPlayEvent.Show();
 			} else {
 				// Directplay Campaign Not Ready.
 				tapPointsLabel = "Direct play video not ready to show.";

@@ -17,7 +17,7 @@ public class UIGate : MonoBehaviour
 		
 		// Marks the gate open with units emptied so the close animation always runs from the
 		// start.
-		resetCateUnit ();
+		resetGateUnits ();
 		
 		Close (time, () =>  {
 			callback (false);
@@ -27,7 +27,7 @@ public class UIGate : MonoBehaviour
 		});
 	}
 	
-	private void resetCateUnit ()
+	private void resetGateUnits ()
 	{
 		isOpen = true;
 		for (int i = 0; i < gateUnits.Length; i++) {

@@ -29,12 +29,12 @@ public class UIScorePanel : MonoBehaviour
 	void OnEnable()
     {
         cachedGameObject = gameObject;
-        addFriendListener.onPress += HeandleOnPressAddFriend;
+        addFriendListener.onPress += HandleOnPressAddFriend;
     }
 
     void OnDisable()
     {
-        addFriendListener.onPress -= HeandleOnPressAddFriend;
+        addFriendListener.onPress -= HandleOnPressAddFriend;
     }
 
     /// <summary>
@@ -86,7 +86,7 @@ public class UIScorePanel : MonoBehaviour
     /// <summary>
     /// Fires only on release (state false), not on press.
     /// </summary>
-    void HeandleOnPressAddFriend(GameObject go, bool state)
+    void HandleOnPressAddFriend(GameObject go, bool state)
     {
         if (state == true)
         {

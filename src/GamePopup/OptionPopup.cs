@@ -67,15 +67,15 @@ namespace GamePopup
 			case GameGlobal.SettingOption.Music:				// Music Setting
 				// The save manager flips the setting and returns the new state, and that state
 				// sets the button sprite.
-				SetButtonState(0,GameSaveManager.SwitchameSettingState(GameGlobal.SettingOption.Music));
+				SetButtonState(0,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.Music));
 				callback(id,PopupState.EventTrigged,0);
 				break;
 			case GameGlobal.SettingOption.SFX:					// SFX Setting
-				SetButtonState(1,GameSaveManager.SwitchameSettingState(GameGlobal.SettingOption.SFX));
+				SetButtonState(1,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.SFX));
 				callback(id,PopupState.EventTrigged,1);
 				break;
 			case GameGlobal.SettingOption.ControlSwitch:		// SwitchState
-				SetButtonState(2,GameSaveManager.SwitchameSettingState(GameGlobal.SettingOption.ControlSwitch));
+				SetButtonState(2,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.ControlSwitch));
 				callback(id,PopupState.EventTrigged,2);
 				break;
 			case GameGlobal.SettingOption.FBLogout:				// FB Login/Logout
@@ -117,7 +117,7 @@ namespace GamePopup
 				callback(id,PopupState.EventTrigged,6);
 				break;
 			case GameGlobal.SettingOption.Notification:			// notification
-				SetButtonState(5,GameSaveManager.SwitchameSettingState(GameGlobal.SettingOption.Notification));
+				SetButtonState(5,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.Notification));
 				callback(id,PopupState.EventTrigged,5);
 				break;
 			case GameGlobal.SettingOption.Crdits:				// Credits

@@ -88,13 +88,13 @@ namespace GamePopup
 				exp = (int)pPopupData[POPUP_KEY.EXP];
 			}
 			if (pPopupData.ContainsKey(POPUP_KEY.PPL_UNLOCK)) {
-				string[] iconSpNames = (string[])pPopupData[POPUP_KEY.PPL_UNLOCK];
-				numOfPpl = Mathf.Min(iconSpNames.Length, pplIcons.Length);
+				string[] pplIds = (string[])pPopupData[POPUP_KEY.PPL_UNLOCK];
+				numOfPpl = Mathf.Min(pplIds.Length, pplIcons.Length);
 				// Every icon starts hidden, and the animation reveals the first numOfPpl of them.
 				// Names past the number of icons are not shown.
 				for (int i = 0; i < pplIcons.Length; ++i) {
-					if (i < iconSpNames.Length)
-						pplIcons [i].spriteName = GamePrepareManager.Instance.CollectionManager.GetPeopleStatsRow(iconSpNames [i])._SKIN+"_icon";
+					if (i < pplIds.Length)
+						pplIcons [i].spriteName = GamePrepareManager.Instance.CollectionManager.GetPeopleStatsRow(pplIds [i])._SKIN+"_icon";
 					pplIcons [i].enabled = false;
 				}
 			}
