@@ -48,7 +48,7 @@ public class AccountBorad : UIBoard {
 		}
 		if (tempGem != gemNumber.TargetNum) 
 		{
-			AudioManager.PlayInGameSFX(5);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.COIN);
 			gemNumber.Add (tempGem-gemNumber.TargetNum);
 		}
 
@@ -66,7 +66,7 @@ public class AccountBorad : UIBoard {
 	{
 		for (int i=0; i<count; ++i) 
 		{
-			AudioManager.PlayInGameSFX(5);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.COIN);
 			yield return new WaitForSeconds (interval);
 		}
 	}
@@ -79,13 +79,13 @@ public class AccountBorad : UIBoard {
 	
 	void OnClickAddCoin()
 	{
-		AudioManager.PlayInGameSFX (0);
+		AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		GamePrepareManager.Instance.PopupController.PopShop ();
 	}
 	
 	void OnClickAddGem()
 	{
-		AudioManager.PlayInGameSFX (0);
+		AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		GamePrepareManager.Instance.PopupController.PopShop ();
 	}
 }

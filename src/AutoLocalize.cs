@@ -18,15 +18,15 @@ public class AutoLocalize : MonoBehaviour
 
         if (deviceLanguage == "en")
         {
-            GameSaveManager.LanguagesIndex = 0;
+            GameSaveManager.LanguagesIndex = (int)GameGlobal.Language.EN;
         }
         else if (deviceLanguage == "ja")
         {
-            GameSaveManager.LanguagesIndex = 0;
+            GameSaveManager.LanguagesIndex = (int)GameGlobal.Language.EN;
         }
         else if (deviceLanguage == "ko")
         {
-            GameSaveManager.LanguagesIndex = 0;
+            GameSaveManager.LanguagesIndex = (int)GameGlobal.Language.EN;
         }
         else if (deviceLanguage == "zh")//Chinese
         {
@@ -36,16 +36,16 @@ public class AutoLocalize : MonoBehaviour
             
             if (country == "CN")//Simple Chinese
             {
-                GameSaveManager.LanguagesIndex = 1;
+                GameSaveManager.LanguagesIndex = (int)GameGlobal.Language.ZH_CN;
             }
             else//Traditional Chinese
             {
-                GameSaveManager.LanguagesIndex = 2;
+                GameSaveManager.LanguagesIndex = (int)GameGlobal.Language.ZH_TW;
             }
         }
         else
         {
-            GameSaveManager.LanguagesIndex = 0;
+            GameSaveManager.LanguagesIndex = (int)GameGlobal.Language.EN;
         }
 
         // The index selects from Localization.knownLanguages, so that list needs at least three

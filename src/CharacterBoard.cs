@@ -23,7 +23,7 @@ public class CharacterBoard : UIBoard {
 	
 	void OnClickHamster()
 	{
-		AudioManager.PlayInGameSFX (0);
+		AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		
 		Hashtable paraTemp = new Hashtable();
 		paraTemp.Add (GamePopup.POPUP_KEY.TYPE, GamePopup.PopupType.Hamster);
@@ -35,7 +35,7 @@ public class CharacterBoard : UIBoard {
 	
 	void OnClickSideKick()
 	{
-		AudioManager.PlayInGameSFX (0);
+		AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		
 		Hashtable paraTemp = new Hashtable();
 		paraTemp.Add (GamePopup.POPUP_KEY.TYPE, GamePopup.PopupType.SideKick);

@@ -63,17 +63,17 @@ public class FBManager : MonoBehaviour
 	/// </summary>
 	public static void Login(GameDelegate.IntDelegate callback){
 		if(!InternetTesting.CheckNetwork()){
-			callback(3);
+			callback((int)FBLoginState.NoNetwork);
 			return;
 		}
 		FB.Login ( fbPermission, (FBResult result) => {
 			_inst.LoginCallback(result);
 			if(result.Error != null){
-					callback(4);
+					callback((int)FBLoginState.Error);
 			}else if(!FB.IsLoggedIn){
-					callback(2);
+					callback((int)FBLoginState.Cancel);
 			}else{
-					callback(1);
+					callback((int)FBLoginState.Login);
 			}
 		});
 	}

@@ -369,7 +369,7 @@ public class GamePrepareManager : MonoBehaviour
             {
                 if (state == GamePopup.PopupState.Popping)
                 {
-                    AudioManager.PlayInGameSFX(7);
+                    AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.LEVELUP);
                 }
                 if (state == GamePopup.PopupState.Disappear)
                 {

@@ -271,7 +271,7 @@ public class InGameManager : MonoBehaviour
 					GameSaveManager.SaveConsumablesQty(ConsumablesType.DASHSTART, amounts);
 					
 					currentPlayer.UltraDash(gameStates.dashStartTime);
-					AudioManager.PlayInGameSFX(28);
+					AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.ROCKET);
 				}
 			});
 		}
@@ -285,7 +285,7 @@ public class InGameManager : MonoBehaviour
 		// stateValue is a bit mask of the items bought for this run. Bit 1 is extra life, bit 2 is
 		// the power-up extender, and bit 4 is extra experience. Each set bit uses up one unit, and
 		// the stored count never goes below zero.
-		if ((stateValue >> 1 & 1) == 1)
+		if ((stateValue >> (int)ConsumablesType.ADDLIFE & 1) == 1)
 		{
 			int amounts = GameSaveManager.GetConsumablesQty(ConsumablesType.ADDLIFE);
 				if (amounts > 0)
@@ -294,7 +294,7 @@ public class InGameManager : MonoBehaviour
 			GameSaveManager.SaveConsumablesQty(ConsumablesType.ADDLIFE, amounts);
 		}
 
-		if ((stateValue >> 4 & 1) == 1)
+		if ((stateValue >> (int)ConsumablesType.EXTRAEXP & 1) == 1)
 		{
 			int amounts = GameSaveManager.GetConsumablesQty(ConsumablesType.EXTRAEXP);
 				if (amounts > 0)
@@ -303,7 +303,7 @@ public class InGameManager : MonoBehaviour
 			GameSaveManager.SaveConsumablesQty(ConsumablesType.EXTRAEXP, amounts);
 		}
 
-		if ((stateValue >> 2 & 1) == 1)
+		if ((stateValue >> (int)ConsumablesType.PUPSEX & 1) == 1)
 		{
 			int amounts = GameSaveManager.GetConsumablesQty(ConsumablesType.PUPSEX);
 				if (amounts > 0)
@@ -477,7 +477,7 @@ public class InGameManager : MonoBehaviour
 			inModeTransition = false;
 			if (gameStates.playBGM)
 			{
-				AudioManager.ChangeBGM(4, 0.5f);
+				AudioManager.ChangeBGM((int)AudioManager.GameBGM.BONUS, 0.5f);
 			}
 		});
 	}
@@ -555,7 +555,7 @@ public class InGameManager : MonoBehaviour
 
 				if (gameStates.playBGM)
 				{
-					AudioManager.ChangeBGM(3, 0.5f);
+					AudioManager.ChangeBGM((int)AudioManager.GameBGM.KATA, 0.5f);
 				}
 				
 				uiController.LoadBG(
@@ -631,7 +631,7 @@ public class InGameManager : MonoBehaviour
 		switch(gameMode)
 		{
 			case GameGlobal.GameMode.Normal:
-				AudioManager.PlayInGameSFX(10);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.PIT);
 				currentPlayer.Expire();
 				// Falling into a region in normal mode ends the run at once, with no revive prompt
 				// and no end label.
@@ -695,11 +695,11 @@ public class InGameManager : MonoBehaviour
 				this.numOfCollectSeeds++;
 				this.missionRecorder.ChangeMissionRecord(this.numOfCollectSeeds, MissionType.CollectSeeds);
 
-				AudioManager.PlayInGameSFX(4);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.SEED);
 				break;
 
 			case PowerUps.PowerUpsType.DASH:
-				AudioManager.PlayInGameSFX(6);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.DASH);
 				if (gameStates.powerupExtend)
 				{
 					currentPlayer.Dash(GoogleFu.PowerupExtendStats.Instance.GetRow(GoogleFu.PowerupExtendStats.rowIds.DASH)._VALUE);	
@@ -709,12 +709,12 @@ public class InGameManager : MonoBehaviour
 				break;
 
 			case PowerUps.PowerUpsType.DASH_SK:
-				AudioManager.PlayInGameSFX(6);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.DASH);
 				currentPlayer.Dash(gameStates.inGamePowupsValueList[id], 0f, false);
 				break;
 
 			case PowerUps.PowerUpsType.MAGNET:
-				AudioManager.PlayInGameSFX(7);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.MAGNET);
 				if (gameStates.powerupExtend)
 				{
 					currentPlayer.Magnet(gameStates.magnetTime + GoogleFu.PowerupExtendStats.Instance.GetRow(GoogleFu.PowerupExtendStats.rowIds.MAGNET)._VALUE, true, true);
@@ -724,19 +724,19 @@ public class InGameManager : MonoBehaviour
 				break;
 				
 			case PowerUps.PowerUpsType.MAGNET_SK:
-				AudioManager.PlayInGameSFX(7);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.MAGNET);
 				currentPlayer.Magnet(gameStates.inGamePowupsValueList[id], false, true);
 				break;
 
 			case PowerUps.PowerUpsType.RANDOM:
-				AudioManager.PlayInGameSFX(5);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.ITEM);
 				// The random pick is handled again with the same id, so its value lookups use the
 				// id of the random item that was picked up.
 				PickPowerUps(pupsController.PickRandomPowerUps(), id);
 				break;
 
 			case PowerUps.PowerUpsType.LIFE:
-				AudioManager.PlayInGameSFX(13);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.TIME);
 				if (gameStates.powerupExtend)
 				{
 					AddCurrentTimeLife(gameStates.inGamePowupsValueList[id] + GoogleFu.PowerupExtendStats.Instance.GetRow(GoogleFu.PowerupExtendStats.rowIds.LIFE)._VALUE);
@@ -749,7 +749,7 @@ public class InGameManager : MonoBehaviour
 				break;
 
 			case PowerUps.PowerUpsType.RAIN:
-				AudioManager.PlayInGameSFX(5);
+				AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.ITEM);
 				if (gameStates.powerupExtend)
 				{
 					pupsController.MakeItRain(gameStates.inGamePowupsValueList[id] + GoogleFu.PowerupExtendStats.Instance.GetRow(GoogleFu.PowerupExtendStats.rowIds.RAIN)._VALUE, PowerUps.PowerUpsType.COIN, null);
@@ -782,9 +782,9 @@ public class InGameManager : MonoBehaviour
 		// Values below 10 play the small-coin sound. Anything larger plays the big-coin sound.
 		if (value < 10)
 		{
-			AudioManager.PlayInGameSFX(2);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.COIN);
 		}else{
-			AudioManager.PlayInGameSFX(3);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.GOLD);
 		}
 
 		this.currentCoin += value;
@@ -858,14 +858,14 @@ public class InGameManager : MonoBehaviour
 	public void CollideObstacle(Obstacle obstacle)
 	{
 		if (currentPlayer.CheckCrash()){
-			AudioManager.PlayInGameSFX(9);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.DESTROY_OBS);
 
 			this.numOfDestroyObs++;
 			this.missionRecorder.ChangeMissionRecord(this.numOfDestroyObs, MissionType.DestroyObs);
 
 			obstacle.Crash();
 		} else if (currentPlayer.CurrentState != GameGlobal.PlayerState.TUNNELING && currentPlayer.CheckHit()) {
-			AudioManager.PlayInGameSFX(8);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.COLLISION);
 			ReduceTimeLife(gameStates.obsDamage);
 			uiController.ShowTimeWarning(((this.currentTimeLife + this.exTimeLife) / gameStates.lifeConsumeSpeed) < 5f);
 			currentPlayer.Hit();

@@ -94,7 +94,7 @@ public class LeaderBoard : UIBoard {
 	{
 		if (state) 
 		{
-			AudioManager.PlayInGameSFX (6);
+			AudioManager.PlayInGameSFX ((int)AudioManager.MenuSFXIdx.PURCHASE);
 		} 
 		else 
 		{
@@ -109,7 +109,7 @@ public class LeaderBoard : UIBoard {
 	{
 		if (state)
 		{
-			AudioManager.PlayInGameSFX (0);
+			AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		} 
 		else 
 		{
@@ -124,7 +124,7 @@ public class LeaderBoard : UIBoard {
 	{
 		if (state)
 		{
-			AudioManager.PlayInGameSFX (0);
+			AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		} 
 		else 
 		{
@@ -139,7 +139,7 @@ public class LeaderBoard : UIBoard {
 	{
 		if (state)
 		{
-			AudioManager.PlayInGameSFX (0);
+			AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		} 
 		else 
 		{
@@ -154,7 +154,7 @@ public class LeaderBoard : UIBoard {
 	{
 		if (state)
 		{
-			AudioManager.PlayInGameSFX (0);
+			AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		} 
 		else 
 		{
@@ -169,7 +169,7 @@ public class LeaderBoard : UIBoard {
 	{
 		if (state)
 		{
-			AudioManager.PlayInGameSFX (0);
+			AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		} 
 		else 
 		{

@@ -20,7 +20,7 @@ public class MenuButtonBorad : UIBoard {
 		btn_next.GetComponent<UIEventListener>().onPress += HandleOnPressNext;
 		btn_mission.GetComponent<UIEventListener>().onPress += HandleOnPressMission;
 		btn_back.GetComponent<UIEventListener>().onPress += HandleOnPressBack;
-		btn_next.icon.spriteName = Localization.Get(buttonSPName[playMode ? 0 : 3]);
+		btn_next.icon.spriteName = Localization.Get(buttonSPName[playMode ? (int)ButtonID.START : (int)ButtonID.NEXT]);
 		// A swap cut off by a disable runs again, so the icons and the pulse end in the current mode.
 		if (changing) { changing = false; ChangeMode(playMode); }
 	}
@@ -73,13 +73,13 @@ public class MenuButtonBorad : UIBoard {
 			yield return null;
 		}
 		if (playMode) {   
-			btn_next.icon.spriteName = Localization.Get(buttonSPName[0]);
-			btn_back.icon.spriteName = Localization.Get(buttonSPName[4]);
+			btn_next.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.START]);
+			btn_back.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.BACK]);
 			sp_playBtnBG.spriteName = playBtnBGName;
 		} else {
-			btn_next.icon.spriteName = Localization.Get(buttonSPName[3]);
+			btn_next.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.NEXT]);
 			// The free-gem sprite name is used as is, without localization.
-			btn_back.icon.spriteName = buttonSPName[2];
+			btn_back.icon.spriteName = buttonSPName[(int)ButtonID.FREEGEM];
 			// Sprite swap happens only while both icons are at zero height, so the change of
 			// artwork is never visible mid-size.
 			sp_playBtnBG.spriteName = nextBtnBGName;
@@ -107,12 +107,12 @@ public class MenuButtonBorad : UIBoard {
 	// In Localize
 	void OnLocalize () {
 		if (playMode) {   
-			btn_next.icon.spriteName = Localization.Get(buttonSPName[0]);
-			btn_back.icon.spriteName = Localization.Get(buttonSPName[4]);
+			btn_next.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.START]);
+			btn_back.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.BACK]);
 			sp_playBtnBG.spriteName = playBtnBGName;
 		} else {
-			btn_next.icon.spriteName = Localization.Get(buttonSPName[3]);
-			btn_back.icon.spriteName = buttonSPName[2];
+			btn_next.icon.spriteName = Localization.Get(buttonSPName[(int)ButtonID.NEXT]);
+			btn_back.icon.spriteName = buttonSPName[(int)ButtonID.FREEGEM];
 			sp_playBtnBG.spriteName = nextBtnBGName;
 		}
 	
@@ -128,7 +128,7 @@ public class MenuButtonBorad : UIBoard {
 			if (OnClickButton != null) {
 				// In browse mode the first press reports NEXT (3) and switches to play mode; only
 				// a press in play mode reports START (0).
-				if (playMode) OnClickButton(0); else {OnClickButton(3); ChangeMode(true);}
+				if (playMode) OnClickButton((int)ButtonID.START); else {OnClickButton((int)ButtonID.NEXT); ChangeMode(true);}
 			}
 		}
 	}
@@ -140,7 +140,7 @@ public class MenuButtonBorad : UIBoard {
 			AudioManager.PlayInGameSFX (AudioManager.ButtonSE.BUTTON_DECIDE);
 		} else {
 			if (OnClickButton != null) {
-				OnClickButton(1);
+				OnClickButton((int)ButtonID.MISSION);
 			}
 		}
 	}
@@ -155,7 +155,7 @@ public class MenuButtonBorad : UIBoard {
 			if (OnClickButton != null) {
 				// In play mode this button acts as BACK (4) and returns to browsing; otherwise it
 				// reports FREEGEM (2).
-				if (playMode) {OnClickButton(4); ChangeMode (false);} else OnClickButton(2);
+				if (playMode) {OnClickButton((int)ButtonID.BACK); ChangeMode (false);} else OnClickButton((int)ButtonID.FREEGEM);
 			}
 		}
 	}

@@ -766,7 +766,7 @@ public class MenuUIController : MonoBehaviour
 
     void HandleOnClickUpgradesBtn(int intValue)
     {
-        AudioManager.PlayInGameSFX(0);
+        AudioManager.PlayInGameSFX(SFX_NAME.Generic_Btn);
         currentSelectIdx = intValue;
         selectUpgrades = true;
         selectConsumables = false;
@@ -830,7 +830,7 @@ public class MenuUIController : MonoBehaviour
     /// </summary>
     void HandleOnClickConsumablesBtn(int intValue)
     {
-        AudioManager.PlayInGameSFX(0);
+        AudioManager.PlayInGameSFX(SFX_NAME.Generic_Btn);
         var isSelected = GameSaveManager.GetConsumablesState((ConsumablesType)intValue);
         var currQty = GameSaveManager.GetConsumablesQty((ConsumablesType)intValue);
         if (isSelected)

@@ -64,7 +64,7 @@ public class MissionRecorder : MonoBehaviour
 		}
 		else
 		{
-			AudioManager.PlayInGameSFX(29);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.MISSION);
 			GameSaveManager.MissionComplete = true;
 			missionComplete = true;
 			

@@ -107,7 +107,7 @@ public class PeopleManager : MonoBehaviour
 		// run.
 		if(peopleData._UNIQUE)
 		{
-			AudioManager.PlayInGameSFX(27);
+			AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_SPECIAL_CHARACTER);
 			uniquePeopleReleased = true;
 			CalculateNewRate();
 		}

@@ -38,7 +38,7 @@ public class StaminaSlot : MonoBehaviour
 		// A logged-in player gets a sixth slot; otherwise slot 5 shows a locked sprite, so the
 		// list needs at least six sprites.
 		if (FBManager.IsLoggedIn ()) {
-			maxHeart = 6;
+			maxHeart = GameSaveManager.MAX_HEART_FB;
 
 			heartSpriteList [5].spriteName = "UI_Main_lifebar03";
 			heartSpriteList [5].MakePixelPerfect ();
@@ -46,7 +46,7 @@ public class StaminaSlot : MonoBehaviour
 			heartSpriteList [5].enabled = false;
 
 		} else {
-			maxHeart = 5;
+			maxHeart = GameSaveManager.MAX_HEART;
 
 			heartSpriteList [5].spriteName = "UI_Main_lifebar04";
 			heartSpriteList [5].MakePixelPerfect ();
@@ -158,7 +158,7 @@ public class StaminaSlot : MonoBehaviour
 	private void OnClickAdd ()
 	{
 		FlurryManager.LogLifeButtonPressed ();
-		AudioManager.PlayInGameSFX (0);
+		AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 		// A gem refill is offered only below max; the cost is fixed at one gem.
 		if (currentHeart < maxHeart) {
 			Hashtable param = new Hashtable ();

@@ -32,7 +32,7 @@ public class UIPopupTableCell : MonoBehaviour {
 
 	protected virtual void HandleOnClickSelect ()
 	{
-		AudioManager.PlayInGameSFX(0);
+		AudioManager.PlayInGameSFX(SFX_NAME.Generic_Btn);
 		if (OnClickSelect != null)
 			OnClickSelect (index);
 	}

@@ -117,7 +117,7 @@ namespace GamePopup
 			// Blocks repeat taps while the fade animation is still running.
 			if (!canRenew)
 				return;
-			AudioManager.PlayInGameSFX (0);
+			AudioManager.PlayInGameSFX (SFX_NAME.Generic_Btn);
 			if(GamePrepareManager.Instance.MissionManager.RenewMission())
 			{
 				RenewMission();
@@ -132,7 +132,7 @@ namespace GamePopup
 
 		protected virtual void OnClickComplete ()
 		{
-			AudioManager.PlayInGameSFX (8);
+			AudioManager.PlayInGameSFX ((int)AudioManager.MenuSFXIdx.GOT_REWARD);
 			// Clears the saved flag before completing, so reopening the popup does not offer the
 			// same reward again.
 			GameSaveManager.MissionComplete = false;

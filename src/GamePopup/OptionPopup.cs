@@ -47,7 +47,7 @@ namespace GamePopup
 		{
 			if (state)
 			{
-				AudioManager.PlayInGameSFX(0);
+				AudioManager.PlayInGameSFX(SFX_NAME.Generic_Btn);
 			}
 			else
 			{
@@ -67,24 +67,24 @@ namespace GamePopup
 			case GameGlobal.SettingOption.Music:				// Music Setting
 				// The save manager flips the setting and returns the new state, and that state
 				// sets the button sprite.
-				SetButtonState(0,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.Music));
-				callback(id,PopupState.EventTrigged,0);
+				SetButtonState((int)GameGlobal.SettingOption.Music,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.Music));
+				callback(id,PopupState.EventTrigged,(int)GameGlobal.SettingOption.Music);
 				break;
 			case GameGlobal.SettingOption.SFX:					// SFX Setting
-				SetButtonState(1,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.SFX));
-				callback(id,PopupState.EventTrigged,1);
+				SetButtonState((int)GameGlobal.SettingOption.SFX,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.SFX));
+				callback(id,PopupState.EventTrigged,(int)GameGlobal.SettingOption.SFX);
 				break;
 			case GameGlobal.SettingOption.ControlSwitch:		// SwitchState
-				SetButtonState(2,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.ControlSwitch));
-				callback(id,PopupState.EventTrigged,2);
+				SetButtonState((int)GameGlobal.SettingOption.ControlSwitch,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.ControlSwitch));
+				callback(id,PopupState.EventTrigged,(int)GameGlobal.SettingOption.ControlSwitch);
 				break;
 			case GameGlobal.SettingOption.FBLogout:				// FB Login/Logout
 				if(FBManager.IsLoggedIn())
 				{
 					FBManager.Logout ();
 					GamePrepareManager.Instance.MenuUIController.UpdateAccountBorad();
-					SetButtonState(3,false);
-					callback(id,PopupState.EventTrigged,3);
+					SetButtonState((int)GameGlobal.SettingOption.FBLogout,false);
+					callback(id,PopupState.EventTrigged,(int)GameGlobal.SettingOption.FBLogout);
 				}
 				else
 				{
@@ -108,23 +108,23 @@ namespace GamePopup
 						GamePrepareManager.Instance.PopupController.CloseByID(loadingID);
 						// Result value 1 is shown as logged in; any other result shows the button
 						// as off.
-						SetButtonState(3,intValue == 1);
-						callback(id,PopupState.EventTrigged,8);
+						SetButtonState((int)GameGlobal.SettingOption.FBLogout,intValue == (int)FBManager.FBLoginState.Login);
+						callback(id,PopupState.EventTrigged,(int)GameGlobal.SettingOption.FBLogin);
 					});
 				}
 				break;
 			case GameGlobal.SettingOption.Opening:				// Start Tutorial
-				callback(id,PopupState.EventTrigged,6);
+				callback(id,PopupState.EventTrigged,(int)GameGlobal.SettingOption.Opening);
 				break;
 			case GameGlobal.SettingOption.Notification:			// notification
-				SetButtonState(5,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.Notification));
-				callback(id,PopupState.EventTrigged,5);
+				SetButtonState((int)GameGlobal.SettingOption.Notification,GameSaveManager.SwitchGameSettingState(GameGlobal.SettingOption.Notification));
+				callback(id,PopupState.EventTrigged,(int)GameGlobal.SettingOption.Notification);
 				break;
 			case GameGlobal.SettingOption.Crdits:				// Credits
-				callback(id,PopupState.EventTrigged,4);
+				callback(id,PopupState.EventTrigged,(int)GameGlobal.SettingOption.Crdits);
 				break;
 			case GameGlobal.SettingOption.Languages:			// Languages
-				callback(id,PopupState.EventTrigged,7);
+				callback(id,PopupState.EventTrigged,(int)GameGlobal.SettingOption.Languages);
 				break;
 			}
 		}

@@ -53,7 +53,7 @@ namespace GamePopup
 		{
 			if (state)
 			{
-				AudioManager.PlayInGameSFX(0);
+				AudioManager.PlayInGameSFX(SFX_NAME.Generic_Btn);
 			}
 			else
 			{

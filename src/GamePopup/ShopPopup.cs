@@ -122,7 +122,7 @@ namespace GamePopup
 
 		private void HandleSelectPackage (int intValue)
 		{
-			AudioManager.PlayInGameSFX(6);
+			AudioManager.PlayInGameSFX((int)AudioManager.MenuSFXIdx.PURCHASE);
 			// The cell index maps straight to packageDataList, so the list must not change between
 			// building the cells and the click. A successful purchase rebuilds the list.
 			GamePrepareManager.Instance.IAPManager.Purchase (packageDataList [intValue]._SOOMLAID,delegate(bool boolValue) {

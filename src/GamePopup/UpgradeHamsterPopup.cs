@@ -46,7 +46,7 @@ namespace GamePopup
 				GoogleFu.PriceStatsRow priceData = GamePrepareManager.Instance.CharacterManager.priceStats.GetRow (hamsterData._HAMSTERID);
 				if (level == 0) {
 					lb_price.text = priceData._COSTVAL.ToString ("N0");
-					if (priceData._COSTTYPE == 0) {
+					if (priceData._COSTTYPE == (int)GameCurrency.COIN) {
 						sp_currency.spriteName = "UI_Coins";
 					} else {
 						sp_currency.spriteName = "UI_Coupon";
@@ -72,7 +72,7 @@ namespace GamePopup
 	
 		protected override void HandleOnClickPurchase ()
 		{
-			AudioManager.PlayInGameSFX (6);
+			AudioManager.PlayInGameSFX ((int)AudioManager.MenuSFXIdx.PURCHASE);
 	
 			// Only a successful upgrade refreshes the view, notifies the caller and closes; on
 			// failure the popup stays open.
