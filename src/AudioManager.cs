@@ -311,9 +311,7 @@ public class AudioManager : MonoBehaviour
 				
 		// The slot is freed after the clip length, e.g. a 1.5 s clip frees its slot 1.5 s after
 		// starting.
-		float l = audioObject[id].source.clip.length;
-		
-		audioManager.StartCoroutine(audioManager.ClearAudioObject(id, l));
+		audioManager.StartCoroutine(audioManager.ClearAudioObject(id, audioObject[id].source.clip.length));
 		return audioObject[id];
 	}
 	
@@ -331,9 +329,7 @@ public class AudioManager : MonoBehaviour
 		
 		audioObject[id].source.Play();
 		
-		float l = audioObject[id].source.clip.length;
-		
-		audioManager.StartCoroutine(audioManager.ClearAudioObject(id, l));
+		audioManager.StartCoroutine(audioManager.ClearAudioObject(id, audioObject[id].source.clip.length));
 		return audioObject[id];
 	}
 	

@@ -64,9 +64,7 @@ public class AutoLocalize : MonoBehaviour
             AndroidJavaClass clsLocale = new AndroidJavaClass("java.util.Locale");
             AndroidJavaObject objLocale = clsLocale.CallStatic<AndroidJavaObject>("getDefault");
     
-            string language = objLocale.Call<string>("getLanguage");
-    
-            return language;
+            return objLocale.Call<string>("getLanguage");
         }
         catch (Exception)
         {
@@ -81,9 +79,7 @@ public class AutoLocalize : MonoBehaviour
             AndroidJavaClass clsLocale = new AndroidJavaClass("java.util.Locale");
             AndroidJavaObject objLocale = clsLocale.CallStatic<AndroidJavaObject>("getDefault");
     
-            string country = objLocale.Call<string>("getCountry");
-    
-            return country;
+            return objLocale.Call<string>("getCountry");
         }
         catch (Exception)
         {

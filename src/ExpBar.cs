@@ -19,8 +19,8 @@ public class ExpBar : MonoBehaviour {
 	public void UpdateExp(int current)
 	{
 		// The label is capped at 99% so a full bar never reads 100%; e.g. 45 of 60 shows "75%".
-		float realPercent = (float)(Mathf.Min (99f, (float)current/(float)maxExp * 100f));
-		lb_exp.text = string.Empty+realPercent.ToString("0")+"%";
+		float realPercent = Mathf.Min (99f, (float)current/(float)maxExp * 100f);
+		lb_exp.text = realPercent.ToString("0")+"%";
 		// Fill starts at barOffset and reaches barMax at full exp, e.g. offset 10, max 100, half
 		// exp gives 55; maxExp must be set by the two-argument overload first.
 		sp_exp.fillAmount = barOffset + (barMax-barOffset) * ((float)current/(float)maxExp);

@@ -389,7 +389,6 @@ public class FBManager : MonoBehaviour
 		int popUpID = GamePrepareManager.Instance.PopupController.PopLoading("Loading...");
 		
 		if(IsLoggedIn()){
-			string romefeedCaption = caption;
 			string feedDesc = string.Format(desc, score);
 			
 			FB.Feed
@@ -397,7 +396,7 @@ public class FBManager : MonoBehaviour
 					string.Empty, //toID = null is current player
 					"https://game.example/FurballRampage", //link
 					"Furball Rampage!", //linkName
-					romefeedCaption, // caption
+					caption, // caption
 					feedDesc, //description
 					"https://images.example/appicon.png", //picture
 					string.Empty, //mediaSource 

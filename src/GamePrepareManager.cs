@@ -120,8 +120,7 @@ public class GamePrepareManager : MonoBehaviour
         {
             AndroidJavaClass ajc = new AndroidJavaClass("java.util.Locale");
             AndroidJavaObject ajo = ajc.CallStatic<AndroidJavaObject>("getDefault");
-            string res = ajo.Call<string>("getLanguage");
-            return res;
+            return ajo.Call<string>("getLanguage");
         }
         catch (System.Exception)
         {
@@ -135,8 +134,7 @@ public class GamePrepareManager : MonoBehaviour
         {
             AndroidJavaClass ajc = new AndroidJavaClass("java.util.Locale");
             AndroidJavaObject ajo = ajc.CallStatic<AndroidJavaObject>("getDefault");
-            string res = ajo.Call<string>("getCountry");
-            return res;
+            return ajo.Call<string>("getCountry");
         }
         catch (System.Exception)
         {

@@ -579,10 +579,7 @@ public class GameSaveManager {
 		
 		// This reads the bit at the type's ordinal. For example, states 0b101 with ordinal 2 gives
 		// true.
-		bool
-		active = (((consStates >> (int)type) & 0x01) == 1);
-		
-		return active;
+		return (((consStates >> (int)type) & 0x01) == 1);
 	}
 
 	/// <summary>
@@ -1047,10 +1044,7 @@ public class GameSaveManager {
 			Save(setStates, GAMESETTING_STATE);
 		}
 		
-		bool
-		active = (((setStates >> (int)option) & 0x01) == 1);
-		
-		return active;
+		return (((setStates >> (int)option) & 0x01) == 1);
 	}
 
 	public	static	void	SetGameSettingState(GameGlobal.SettingOption option, bool state)

@@ -88,8 +88,7 @@ public class GameTimeManager : MonoBehaviour
 
     static public long GetLastQuitTimeTicks()
     {
-        long value = GameSaveManager.LastQuitTimeTicks;
-        return value;
+        return GameSaveManager.LastQuitTimeTicks;
     }
 
     static public long GetNextAddStaminaTimeTicks()

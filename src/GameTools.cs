@@ -18,11 +18,11 @@ public class GameTools
         float randomVal = UnityEngine.Random.value * probTotal;
         for (int i = 0; i < probs.Length; i++)
         {
-            if (randomVal < (float)probs[i])
+            if (randomVal < probs[i])
             {
                 return i;
             }
-            randomVal -= (float)probs[i];
+            randomVal -= probs[i];
         }
 
         return probs.Length - 1;

@@ -111,7 +111,7 @@ public class PulsateNumber : MonoBehaviour
 				endPos = numText.cachedTransform.localPosition + Vector3.up * 50;
 				startPos = numText.cachedTransform.localPosition;
 				startColor = Color.red;
-				lb.text = "" + num.ToString ("N0");
+				lb.text = num.ToString ("N0");
 			}
 
 			lb.cachedTransform.parent = transform;
