@@ -160,7 +160,6 @@ public class DailyBonusManager : MonoBehaviour {
 		}else if(row._TYPE == "SideKick"){
 			// A sidekick or hamster already owned (level 1 or more) is converted to coins of the
 			// row quantity instead.
-			string save_key = GameSaveManager.GetSideKickLevelSaveID(row._SUBTYPE);
 			int currLvl = GameSaveManager.GetSideKickLevel(row._SUBTYPE);
 			if(currLvl < 1){
 				GameSaveManager.SaveSideKickLevel(row._SUBTYPE,1);
@@ -169,7 +168,6 @@ public class DailyBonusManager : MonoBehaviour {
 				GamePrepareManager.Instance.MenuUIController.UpdateAccountBorad();
 			}
 		}else if(row._TYPE == "Hamster"){
-			string save_key = GameSaveManager.GetHamsterLevelSaveID(row._SUBTYPE);
 			int currLvl = GameSaveManager.GetHamsterLevel(row._SUBTYPE);
 			if(currLvl < 1){
 				GameSaveManager.SaveHamsterLevel(row._SUBTYPE,1);

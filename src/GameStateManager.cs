@@ -54,8 +54,7 @@ public class GameStateManager : MonoBehaviour
         GameObject obj = GameObject.Find("GameStateManager");
         if (obj != null)
         {
-            // Find runs a second time here; obj already holds the same result.
-            _inst = GameObject.Find("GameStateManager").GetComponent<GameStateManager>();
+            _inst = obj.GetComponent<GameStateManager>();
         }
     }
 

@@ -103,7 +103,6 @@ public class StaminaSlot : MonoBehaviour
 		DateTime nowDateTime = DateTime.UtcNow;
 		DateTime addDateTime = new DateTime (addTimeTicks);
 		if (addTimeTicks > nowDateTime.Ticks) {
-			addDateTime = new DateTime (addTimeTicks);
 			StartCoroutine (UpdateStaminaTimer (addDateTime, () => {
 				pendingAdd = false;
 				GameTimeManager.ResetAddStaminaTime ();

@@ -88,7 +88,7 @@ public class UIScorePanel : MonoBehaviour
     /// </summary>
     void HandleOnPressAddFriend(GameObject go, bool state)
     {
-        if (state == true)
+        if (state)
         {
         }
         else

@@ -36,10 +36,6 @@ namespace GamePopup
             {
                 lb_ok.text = (string)pPopupData[POPUP_KEY.BTN_LABLE_1];
             }
-            if (pPopupData.ContainsKey(POPUP_KEY.BTN_LABLE_1))
-            {
-                lb_ok.text = (string)pPopupData[POPUP_KEY.BTN_LABLE_1];
-            }
             if (pPopupData.ContainsKey(POPUP_KEY.HIDE_CLOSE))
             {
                 btn_close.gameObject.SetActive(false);
