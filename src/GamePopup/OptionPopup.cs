@@ -59,9 +59,6 @@ namespace GamePopup
 
 		private void OnClickSettingOption(GameGlobal.SettingOption option)
 		{
-			// The event values sent to the callback do not follow the option order, so callers
-			// must use these exact numbers: Music 0, SFX 1, Control 2, logout 3, Credits 4,
-			// Notification 5, Opening 6, Languages 7, login result 8.
 			switch (option)
 			{
 			case GameGlobal.SettingOption.Music:				// Music Setting
