@@ -77,11 +77,11 @@ public class AdManager: MonoBehaviour {
 			// false, so clearing the flag still caches one for later.
 			if(this.shouldShowInterstitial && !this.interstitialShowed && this.interstitialReady)
 			{
-				this.ShowInterstitalAd();
+				this.ShowInterstitialAd();
 			}
 			else if(!this.interstitialReady)
 			{
-				LoadInterstitalAd();
+				LoadInterstitialAd();
 			}
 		}
 	}
@@ -271,7 +271,7 @@ public class AdManager: MonoBehaviour {
 
 		if(this.shouldShowInterstitial)
 		{
-			this.ShowInterstitalAd();
+			this.ShowInterstitialAd();
 		}
 
 	}
@@ -341,7 +341,7 @@ public class AdManager: MonoBehaviour {
 		
 		if(this.shouldShowInterstitial)
 		{
-			this.ShowInterstitalAd();
+			this.ShowInterstitialAd();
 		}
 	}
 	
@@ -457,7 +457,7 @@ public class AdManager: MonoBehaviour {
 	}
 	
 	
-	public void LoadInterstitalAd()
+	public void LoadInterstitialAd()
 	{
 		// The request flag is set before the cache call so a callback raised during the call sees
 		// it as pending.
@@ -470,7 +470,7 @@ public class AdManager: MonoBehaviour {
 	}
 	
 	
-	public void ShowInterstitalAd()
+	public void ShowInterstitialAd()
 	{
 		// Showing leaves interstitialReady set, so the cached "Default" location may be shown
 		// again without a new cache.
@@ -480,7 +480,7 @@ public class AdManager: MonoBehaviour {
 		}
 		else
 		{
-			this.LoadInterstitalAd();
+			this.LoadInterstitialAd();
 		}
 
 	}

@@ -892,11 +892,11 @@ public class InGameManager : MonoBehaviour
 		kataPlayer.PassBuilding();
 	}
 
-	public void CatchCharater(People character)
+	public void CatchCharacter(People character)
 	{
 		if (!kataPlayer.GetState(KataPlayer.KataPlayerState.BLOCKED))
 		{
-			kataPlayer.CatchCharater(character);
+			kataPlayer.CatchCharacter(character);
 		}
 	}
 

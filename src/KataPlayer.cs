@@ -196,7 +196,7 @@ public class KataPlayer : MonoBehaviour
 		AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_COLLAPSE);
 	}
 
-	public void CatchCharater(People target)
+	public void CatchCharacter(People target)
 	{
 		AudioManager.PlayInGameSFX((int)AudioManager.InGameSFXIdx.KT_CAPTURE);
 		target.Grabbed(cachedTransform);

@@ -120,7 +120,7 @@ public class PeopleManager : MonoBehaviour
 		{
 			unlockPeople.Add(target.peopleData._ID);
 		}
-		InGameManager.Instance.CatchCharater(target);
+		InGameManager.Instance.CatchCharacter(target);
 	}
 
 	void HandleOnRemovePeople(People target)
